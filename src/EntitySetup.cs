@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class EntitySetup : MonoBehaviour
+{
+	public abstract void Setup(BuildScene.Entity entity);
+}

@@ -1,0 +1,91 @@
+using UnityEngine;
+
+public class FlightResultsSurvival : FlightResults
+{
+    private static string PopUpSound = "Ufo000Shield004";
+
+    private enum Result
+    {
+        Time,
+        Summary
+    };
+
+    private PopUp infoPopUp;
+    private Timer timer;
+    private GameObject summary;
+    private Result resultState;
+    private float resultsTime = -1;
+
+    void Start ()
+    {
+        base.Start();
+        infoPopUp = transform.parent.FindChild("InfoPopUp").GetComponent<PopUp>();
+        timer = transform.parent.FindChild("Timer").GetComponent<Timer>();
+        summary = transform.FindChild("Summary").gameObject;
+        summary.SetActive(false);
+    }
+
+    void Update ()
+    {
+        if (resultsTime == -1)
+            return;
+
+        resultsTime += Time.deltaTime;
+
+        switch (resultState)
+        {
+            case Result.Time:
+                if (infoPopUp.IsAvailable())
+                {
+                    summary.SetActive(true);
+                    if (timer.GetTime() > global.UserData.SurvivalRecord)
+                        infoPopUp.QueuedPopUp("New Record!");
+                    infoPopUp.QueuedPopUp("Survival time\n" + Utils.TimeToString(timer.GetTime()));
+                    resultState = Result.Summary;
+                }
+                break;
+            case Result.Summary:
+                if (infoPopUp.IsAvailable() && summary.transform.FindChild("Full").gameObject.activeSelf == false)
+                {
+                    ShowFullResults();
+                }
+                break;
+        }
+    }
+
+    public override void GameOver ()
+    {
+        GameObject.Find("Ui/InfoPopUp").GetComponent<PopUp>().ClearQueue();
+        GameObject.Find("Ui/InfoPopUp").GetComponent<PopUp>().QueuedPopUp(string.Empty, 1.5f);
+        resultsTime = 0;
+        infoPopUp.duration = 1.2f;
+    }
+
+    private void ShowFullResults ()
+    {
+        Transform summaryFull = summary.transform.FindChild("Full");
+        summaryFull.gameObject.SetActive(true);
+        summaryFull.FindChild("Time/Value").GetComponent<tk2dTextMesh>().text = Utils.TimeToString(timer.GetTime());
+        HudCanvas hudCanvas = GameObject.Find("/HudCanvas").GetComponent<HudCanvas>();
+        hudCanvas.BackButtonVisible = true;
+        hudCanvas.TweetButtonVisible = true;
+
+        global.Social.ReportScore("LEADERBOARD_SURVIVAL_TIME_ID", timer.GetLongTime());
+
+        float minute = 60.0f;
+        if (timer.GetTime() >= minute)
+            global.Social.ReportAchievement("ACHIEVEMENT_SURVIVED_1_MINUTE_ID");
+        if (timer.GetTime() >= 2.0f * minute)
+            global.Social.ReportAchievement("ACHIEVEMENT_SURVIVED_2_MINUTES_ID");
+        if (timer.GetTime() >= 3.0f * minute)
+            global.Social.ReportAchievement("ACHIEVEMENT_SURVIVED_3_MINUTES_ID");
+    }
+
+    public void OnInitialized ()
+    {
+    }
+    
+    public void OnNameUpdate ()
+    {
+    }
+}

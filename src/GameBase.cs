@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GameBase : MonoBehaviour
+{
+	public AnimationCurve electricity;
+
+	virtual public bool IsInSpace (Vector3 position)
+	{
+		return true;
+	}
+}

@@ -1,0 +1,47 @@
+/*
+ * Fires onPressHold on every frame while the pointer is held down. Lifting the pointer or sliding
+ * it off fires onPressExit and stops the repeats. Disabling the object clears the hold without
+ * firing onPressExit, so holding does not resume when it is enabled again.
+ */
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+public class PressAndHoldEventTrigger : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerExitHandler
+{
+    public UnityEvent onPressHold = new UnityEvent();
+    public UnityEvent onPressExit = new UnityEvent();
+
+    private bool isPointerDown = false;
+
+    void OnDisable()
+    {
+        isPointerDown = false;
+    }
+
+    void Update()
+    {
+        if (isPointerDown)
+        {
+            onPressHold.Invoke();
+        }
+    }
+
+    public void OnPointerDown(PointerEventData eventData)
+    {
+        isPointerDown = true;
+    }
+
+    public void OnPointerUp(PointerEventData eventData)
+    {
+        isPointerDown = false;
+        onPressExit.Invoke();
+    }
+
+    public void OnPointerExit(PointerEventData eventData)
+    {
+        // Leaving the element ends the hold, so dragging off stops the repeats even if the pointer
+        // stays down.
+        isPointerDown = false;
+        onPressExit.Invoke();
+    }
+}
