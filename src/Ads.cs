@@ -148,13 +148,13 @@ public class Ads : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Reads ads[bannerIdx], so Init must already have run with ads enabled.
+	/// False when there is no ads[bannerIdx], that is until Init has run with ads enabled.
 	/// </summary>
 	public bool IsBannerVisible
 	{
 		get
 		{
-			return ads[bannerIdx].IsBannerVisible;
+			return ads != null && ads[bannerIdx].IsBannerVisible;
 		}
 	}
 

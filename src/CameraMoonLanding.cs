@@ -29,7 +29,7 @@ public class CameraMoonLanding : MonoBehaviour
 		
 		GameObject.FindGameObjectWithTag("Player").GetComponent<Rocket>().Init();
 		
-		global.Social.ReportAchievement("ACHIEVEMENT_ID_PLACEHOLDER");
+		global.Social.ReportAchievement(Soc.AchievementMoonLanding);
 	}
 	
 	// Update is called once per frame

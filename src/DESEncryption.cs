@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
+using com.ootii.Security;
 
 /// <summary>
 /// A class that can be used to encrypt and decrypt a piece of data using a key

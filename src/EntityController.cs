@@ -219,24 +219,24 @@ public class EntityController : MonoBehaviour {
 						results.SetComboHit(combo);
 						switch (results.IncreaseEnemiesShootCount()) {
 							case 10: {
-								global.Social.ReportAchievement("ACHIEVEMENT_ID_SHOOT_10_UFO");
+								global.Social.ReportAchievement(Soc.AchievementShoot10Enemies);
 							} break;
 							case 20: {
-								global.Social.ReportAchievement("ACHIEVEMENT_ID_SHOOT_20_UFO");
+								global.Social.ReportAchievement(Soc.AchievementShoot20Enemies);
 							} break;
 							case 30: {
-								global.Social.ReportAchievement("ACHIEVEMENT_ID_SHOOT_30_UFO");
+								global.Social.ReportAchievement(Soc.AchievementShoot30Enemies);
 							} break;
 							case 40: {
-								global.Social.ReportAchievement("ACHIEVEMENT_ID_SHOOT_40_UFO");
+								global.Social.ReportAchievement(Soc.AchievementShoot40Enemies);
 							} break;
 							case 50: {
-								global.Social.ReportAchievement("ACHIEVEMENT_ID_SHOOT_50_UFO");
+								global.Social.ReportAchievement(Soc.AchievementShoot50Enemies);
 							} break;
 						}
 					}
 					if (combo == 10) {
-						global.Social.ReportAchievement("ACHIEVEMENT_ID_COMBO_HITS_10");
+						global.Social.ReportAchievement(Soc.AchievementComboChampion);
 					}
 				}
 

@@ -15,18 +15,18 @@ public abstract class FlightResults : MonoBehaviour
         ++coins;
 
         if (coins == 10)
-            global.Social.ReportAchievement("ACHIEVEMENT_10_COINS_ID");
+            global.Social.ReportAchievement(Soc.AchievementCollect10Coins);
         if (coins == 25)
-            global.Social.ReportAchievement("ACHIEVEMENT_25_COINS_ID");
+            global.Social.ReportAchievement(Soc.AchievementCollect25Coins);
         if (coins == 50)
-            global.Social.ReportAchievement("ACHIEVEMENT_50_COINS_ID");
+            global.Social.ReportAchievement(Soc.AchievementCollect50Coins);
         if (coins == 100)
-            global.Social.ReportAchievement("ACHIEVEMENT_100_COINS_ID");
+            global.Social.ReportAchievement(Soc.AchievementCollect100Coins);
     }
 
     public int GetCoins ()
     {
-        return 999999;
+        return coins;
     }
 
     public abstract void GameOver ();

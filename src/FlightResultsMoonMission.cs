@@ -73,7 +73,7 @@ public class FlightResultsMoonMission : FlightResults
                 {
                     ShowFullResults();
                     if (global.UserData.LaunchNumber >= 1)
-                        global.Social.ReportAchievement("ACHIEVEMENT_FIRST_LAUNCH_ID");
+                        global.Social.ReportAchievement(Soc.AchievementRocketLaunch);
                 }
                 break;
         }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class FlightResultsSurvival : FlightResults
+public class FlightResultsSurvival : FlightResults, ServerData.CallBack
 {
     private static string PopUpSound = "Ufo000Shield004";
 
@@ -23,6 +23,7 @@ public class FlightResultsSurvival : FlightResults
         timer = transform.parent.FindChild("Timer").GetComponent<Timer>();
         summary = transform.FindChild("Summary").gameObject;
         summary.SetActive(false);
+        GetComponent<ServerData>().AddCallback(this);
     }
 
     void Update ()
@@ -66,11 +67,15 @@ public class FlightResultsSurvival : FlightResults
         Transform summaryFull = summary.transform.FindChild("Full");
         summaryFull.gameObject.SetActive(true);
         summaryFull.FindChild("Time/Value").GetComponent<tk2dTextMesh>().text = Utils.TimeToString(timer.GetTime());
+        global.UserData.SurvivalRecord = Mathf.Max(global.UserData.SurvivalRecord, timer.GetTime());
+        global.UserData.Coins += GetCoins();
+        global.UserData.SaveSurvivalGameplay();
+        StartCoroutine(GetComponent<ServerData>().PostSurvivalTime(timer.GetTime()));
         HudCanvas hudCanvas = GameObject.Find("/HudCanvas").GetComponent<HudCanvas>();
         hudCanvas.BackButtonVisible = true;
         hudCanvas.TweetButtonVisible = true;
 
-        global.Social.ReportScore("LEADERBOARD_SURVIVAL_TIME_ID", timer.GetLongTime());
+        global.Social.ReportScore(Soc.LeaderboardSurvival, timer.GetLongTime());
 
         float minute = 60.0f;
         if (timer.GetTime() >= minute)
@@ -87,5 +92,12 @@ public class FlightResultsSurvival : FlightResults
     
     public void OnNameUpdate ()
     {
+    }
+
+    public void OnPostSurvivalTime (int rank, System.Collections.IList times, long times_from)
+    {
+        Transform list = HighScores.CreateList(rank, times, times_from).transform;
+        list.parent = summary.transform;
+        list.localPosition = Vector3.zero;
     }
 }

@@ -57,7 +57,7 @@ public class Game : GameBase
 	void Start ()
 	{
 		global.AudioMgr.PrepareSceneAudioSources();
-		if (global.UserData.InputType == UserData.InputTypes.Analog)
+		if (global.UserData.InputType == UserData.EnumInputType.Accelerometer)
 			GameObject.Find("/HudCanvas/Joystick").SetActive(false);
 		if (BuildScene.VerticalWrap == false && time > 20)
 		{
@@ -85,7 +85,7 @@ public class Game : GameBase
             popup.QueuedPopUp("Your Mission", 1f);
             popup.QueuedPopUp("Reach\nthe Moon", 0.25f);
             popup.QueuedPopUp("To steer\nthe rocket", 0.25f);
-            if (global.UserData.InputType == UserData.InputTypes.Analog)
+            if (global.UserData.InputType == UserData.EnumInputType.Accelerometer)
                 popup.QueuedPopUp("Tilt\nyour device", 0.25f);
             else
                 popup.QueuedPopUp("USE YOUR\nCONTROLLER", 0.25f);
@@ -96,7 +96,7 @@ public class Game : GameBase
         {
             popup.Duration = 2;
             popup.QueuedPopUp("Booster\nAdded", 0.1f);
-            if (global.UserData.InputType == UserData.InputTypes.Analog)
+            if (global.UserData.InputType == UserData.EnumInputType.Accelerometer)
             {
                 popup.QueuedPopUp("Left side\nof the screen", 0.1f);
                 popup.QueuedPopUp("Activates it", 0.1f);
@@ -112,7 +112,7 @@ public class Game : GameBase
         {
             popup.Duration = 2;
             popup.QueuedPopUp("Gun\nAdded", 0.1f);
-            if (global.UserData.InputType == UserData.InputTypes.Analog)
+            if (global.UserData.InputType == UserData.EnumInputType.Accelerometer)
             {
                 popup.QueuedPopUp("Right side\nof the screen", 0.1f);
                 popup.QueuedPopUp("Activates it", 0.1f);

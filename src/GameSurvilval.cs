@@ -68,7 +68,7 @@ public class GameSurvilval : GameBase
 		@global = GameObject.Find("Global").GetComponent<Global>();
 		rocket = GameObject.FindGameObjectWithTag("Player").GetComponent<Rocket>();
 
-		if (@global.UserData.InputType == EnumInputType.TILT)
+		if (@global.UserData.InputType == UserData.EnumInputType.Accelerometer)
 		{
 			GameObject.Find("/HudCanvas/Joystick").SetActive(false);
 		}

@@ -89,7 +89,7 @@ public class Global : MonoBehaviour
 	private void InitSocial()
 	{
 		Social.OnAuthenticated = OnSocialAuthenticated;
-		Social.LeaderboardsIds = new string[] { "LEADERBOARD_ID" };
+		Social.LeaderboardsIds = new string[] { Soc.LeaderboardSurvival };
 
 		if (UserData.SocialAuthenticated || (UnityHelper.IsAndroidTV && UserData.SocialInquiry))
 		{

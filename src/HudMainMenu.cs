@@ -103,7 +103,7 @@ public class HudMainMenu : HudBase
 	{
 		if(global.Social.IsAuthenticated)
 		{
-			global.Social.ShowLeaderboard("LEADERBOARD_ID_PLACEHOLDER");
+			global.Social.ShowLeaderboard(Soc.LeaderboardSurvival);
 		}
 		else
 		{
@@ -142,7 +142,7 @@ public class HudMainMenu : HudBase
 			return;
 		}
 		
-		if(global.UserData.InputType == UserData.EnumInputType.Mouse)
+		if(global.UserData.InputType == UserData.EnumInputType.Accelerometer)
 		{
 			global.UserData.InputType = UserData.EnumInputType.Joystick;
 		}
@@ -156,7 +156,7 @@ public class HudMainMenu : HudBase
 	
 	private void RefreshInputButton()
 	{
-		if(global.UserData.InputType == UserData.EnumInputType.Mouse)
+		if(global.UserData.InputType == UserData.EnumInputType.Accelerometer)
 		{
 			Text text = transform.FindChild("Settings/Input").GetComponent<Text>();
 			text.text = "INPUT\nTILT";

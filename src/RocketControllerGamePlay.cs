@@ -43,7 +43,7 @@ public class RocketControllerGamePlay : RocketController
 		    rocket.ReIgnite();
 	    }
 
-        if (global.UserData.InputType == UserData.eInputType.Acceleration)
+        if (global.UserData.InputType == UserData.EnumInputType.Accelerometer)
         {
             inputHorizontal = Input.acceleration.x;
             inputHorizontal = 2 * (inputHorizontal<0 ? Mathf.Max(-0.5f, inputHorizontal) : Mathf.Min(0.5f, inputHorizontal));   
@@ -61,7 +61,7 @@ public class RocketControllerGamePlay : RocketController
 		if (Input.anyKey && Input.GetKey(KeyCode.Space))
 			rocket.Shoot();
 
-        if (global.UserData.InputType==UserData.eInputType.Acceleration)
+        if (global.UserData.InputType==UserData.EnumInputType.Accelerometer)
 		{
 			const int NONE = 2989;
 			int boostersFinger = NONE;

@@ -1,5 +1,5 @@
 /*
- * Fades a heat glow on the part in and out. Heat builds while wa moves faster than speedScope.max
+ * Fades a heat glow on the part in and out. Heat builds while rocket moves faster than speedScope.max
  * and nearly along its own up axis, and it drains otherwise.
  */
 using UnityEngine;
@@ -29,9 +29,9 @@ public class RocketPartHeat : RocketPartBase
 			return;
 		}
 
-		bool highSpeed = wa.GetComponent<Rigidbody> ().velocity.magnitude > wa.speedScope.max;
+		bool highSpeed = rocket.GetComponent<Rigidbody> ().velocity.magnitude > rocket.speedScope.max;
 		// A dot product above 0.8 means the velocity is within roughly 37 degrees of the up axis.
-		bool straightMove = Vector3.Dot (wa.GetComponent<Rigidbody> ().velocity.normalized, wa.transform.up) > 0.8f;
+		bool straightMove = Vector3.Dot (rocket.GetComponent<Rigidbody> ().velocity.normalized, rocket.transform.up) > 0.8f;
 
 		if (highSpeed && straightMove) {
 			// Rising at 0.1 per second to the 0.5 cap takes 5 s; draining at 0.3 per second

@@ -1,6 +1,6 @@
 /*
  * Pulls pickups toward the rocket while they are inside its sphere trigger, with a strength for
- * each item looked up by object name. Ammo, nitro and fuel pickups are left alone when wa reports
+ * each item looked up by object name. Ammo, nitro and fuel pickups are left alone when rocket reports
  * them unavailable, and Enable or Disable turn the pull on and off.
  */
 using UnityEngine;
@@ -52,9 +52,9 @@ public class RocketPartMagnet : RocketPartBase
 		}
 
 		if (
-			(string.Equals(other.name, "AmmoBox") && !wa.IsAmmoAvailable())
-			|| (string.Equals(other.name, "Nitro") && !wa.IsNitroAvailable())
-			|| (string.Equals(other.name, "Fuel") && !wa.IsFuelAvailable())
+			(string.Equals(other.name, "AmmoBox") && !rocket.IsAmmoAvailable())
+			|| (string.Equals(other.name, "Nitro") && !rocket.IsNitroAvailable())
+			|| (string.Equals(other.name, "Fuel") && !rocket.IsFuelAvailable())
 			) {
 						return;
 				}

@@ -40,13 +40,13 @@ public void Init() {
 
 
 public void ReportAchievement(string achievementId) {
-	if(social.IsAuthenticated) {
+	if(IsAuthenticated) {
 		social.ReportAchievement(achievementId);
 	}
 }
 
 public void ReportScore(string leaderboardId, long score) {
-	if(social.IsAuthenticated) {
+	if(IsAuthenticated) {
 		social.ReportScore(leaderboardId, score);
 	}
 }
