@@ -42,7 +42,7 @@ public static class Play
 			type("UnityEngine.Engine").GetField("Writer").SetValue(null, (Action<string>)(line => output.AppendLine(line)));
 			if (setup != null)
 				setup(type);
-			MethodInfo run = player.GetTypes().Select(t => t.GetMethod("Run", BindingFlags.Public | BindingFlags.Static)).First(m => m != null);
+			MethodInfo run = player.GetType("Player.Program").GetMethod("Run");
 			run.Invoke(null, new object[] { new[] { "--data", data ?? NewData(), "--seed", "1" }, new StringReader(commands) });
 			return output.ToString();
 		}
