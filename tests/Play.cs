@@ -13,7 +13,7 @@ public static class Play
 {
 	class Start : AssemblyLoadContext
 	{
-		static readonly string[] Fresh = { "Player", "Assembly-CSharp", "UnityEngine", "Plugins" };
+		public static readonly string[] Fresh = { "Player", "Assembly-CSharp", "UnityEngine", "Plugins" };
 
 		public Start() : base(true) { }
 
@@ -37,7 +37,7 @@ public static class Play
 		try
 		{
 			Assembly player = start.LoadFromAssemblyName(new AssemblyName("Player"));
-			Func<string, Type> type = name => start.Assemblies.Select(a => a.GetType(name)).First(t => t != null);
+			Func<string, Type> type = name => Start.Fresh.Select(n => start.LoadFromAssemblyName(new AssemblyName(n)).GetType(name)).First(t => t != null);
 			StringBuilder output = new StringBuilder();
 			type("UnityEngine.Engine").GetField("Writer").SetValue(null, (Action<string>)(line => output.AppendLine(line)));
 			if (setup != null)

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -13,7 +12,6 @@ namespace Player
 	public static class Program
 	{
 		const int FramesPerSecond = 50;
-		static Dictionary<FieldInfo, object> statics;
 
 		public static int Main(string[] args)
 		{
@@ -39,7 +37,6 @@ namespace Player
 					file = args[i];
 			}
 			Engine.Reset();
-			ResetGameStatics();
 			Directory.CreateDirectory(data);
 			Engine.DataPath = Path.GetFullPath(data);
 			Engine.Seed(seed);
@@ -160,7 +157,8 @@ namespace Player
 			Engine.Output("player: " + text);
 		}
 
-		// The object at PATH ("/HudCanvas/Main/Mission" or "HudCanvas/Main/Mission"), inactive ones too.
+		// The object at PATH, inactive ones too: from a root ("/HudCanvas/Main" or "HudCanvas/Main"), else, as
+		// GameObject.Find does for a path without a leading slash, the first object whose path ends so ("Rocket/Meshes/Hull").
 		static GameObject Find(string path)
 		{
 			if (string.IsNullOrEmpty(path))
@@ -168,7 +166,8 @@ namespace Player
 			string p = path.TrimStart('/');
 			int slash = p.IndexOf('/');
 			string root = slash < 0 ? p : p.Substring(0, slash);
-			foreach (GameObject go in SceneObjects())
+			List<GameObject> all = new List<GameObject>(Engine.SceneObjects());
+			foreach (GameObject go in all)
 			{
 				if (go.transform.parent != null || go.name != root)
 					continue;
@@ -176,16 +175,12 @@ namespace Player
 				if (t != null)
 					return t.gameObject;
 			}
+			if (path[0] != '/')
+				foreach (GameObject go in all)
+					if (go.transform.parent != null && PathOf(go.transform).EndsWith("/" + p + "/"))
+						return go;
 			Say("nothing at " + path);
 			return null;
-		}
-
-		static readonly MethodInfo sceneObjects = typeof(Engine).GetMethod("SceneObjects", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
-
-		// Every object of the scene, inactive ones too, in the order they were made.
-		static List<GameObject> SceneObjects()
-		{
-			return new List<GameObject>((IEnumerable<GameObject>)sceneObjects.Invoke(null, null));
 		}
 
 		static void Click(string path)
@@ -267,8 +262,11 @@ namespace Player
 			GameObject go = Find(path);
 			if (go == null)
 				return;
+			Collider c = go.GetComponent<Collider>();
 			if (!go.activeInHierarchy)
 				Say(path + " is not shown");
+			else if (c == null || !c.enabled)
+				Say(path + " cannot be touched (no enabled collider)");
 			else
 			{
 				Engine.Message(go, "OnMouseDown");
@@ -290,7 +288,7 @@ namespace Player
 				Show(go.transform, parent);
 			}
 			else
-				foreach (GameObject go in SceneObjects())
+				foreach (GameObject go in new List<GameObject>(Engine.SceneObjects()))
 					if (go.transform.parent == null)
 						Show(go.transform, "");
 		}
@@ -331,35 +329,6 @@ namespace Player
 		static string Value(float v)
 		{
 			return v.ToString("0.##", CultureInfo.InvariantCulture);
-		}
-
-		// A new run in the same process starts like a new app: the game's static fields get back the values they had at the first start.
-		static void ResetGameStatics()
-		{
-			Assembly[] game = { typeof(Global).Assembly, typeof(tk2dTextMesh).Assembly };
-			if (statics == null)
-			{
-				statics = new Dictionary<FieldInfo, object>();
-				foreach (Assembly a in game)
-					foreach (Type t in a.GetTypes())
-					{
-						if (t.IsGenericTypeDefinition)
-							continue;
-						FieldInfo[] fields = t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-						bool any = false;
-						foreach (FieldInfo f in fields)
-							any |= !f.IsLiteral && !f.IsInitOnly;
-						if (!any)
-							continue;
-						System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
-						foreach (FieldInfo f in fields)
-							if (!f.IsLiteral && !f.IsInitOnly)
-								statics[f] = f.GetValue(null);
-					}
-				return;
-			}
-			foreach (KeyValuePair<FieldInfo, object> s in statics)
-				s.Key.SetValue(null, s.Value);
 		}
 	}
 }

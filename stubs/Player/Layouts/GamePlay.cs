@@ -148,11 +148,11 @@ public static partial class Layouts
 		GameObject ui = Obj("Ui");
 		PopUp info = At(Obj("InfoPopUp", ui), 0, 4, 0).AddComponent<PopUp>();
 		info.duration = 1.2f;
-		Tk("Text", info.gameObject, "");
+		Inactive(Tk("Text", info.gameObject, ""));
 		PopUp combo = At(Obj("ComboHit", ui), 0, 8, 0).AddComponent<PopUp>();
 		combo.duration = 1.5f;
-		Tk("Text", combo.gameObject, "Combo Hit");
-		Tk("Count", combo.gameObject, "x1");
+		Inactive(Tk("Text", combo.gameObject, "Combo Hit"));
+		Inactive(Tk("Count", combo.gameObject, "x1"));
 		return ui;
 	}
 

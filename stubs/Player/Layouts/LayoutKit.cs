@@ -26,8 +26,22 @@ public static partial class Layouts
 			Debug.LogError("No layout for scene " + name);
 			return false;
 		}
-		m.Invoke(null, null);
+		Invoke(m);
 		return true;
+	}
+
+	// A fault in a layout is printed (as an exception line) instead of stopping the player.
+	static object Invoke(MethodInfo m)
+	{
+		try
+		{
+			return m.Invoke(null, BindingFlags.DoNotWrapExceptions, null, null, null);
+		}
+		catch (Exception e)
+		{
+			Engine.Report(e);
+			return null;
+		}
 	}
 
 	// The prefab layout of a Resources path, or null.
@@ -44,7 +58,7 @@ public static partial class Layouts
 			}
 		}
 		MethodInfo method;
-		return resources.TryGetValue(path, out method) ? (GameObject)method.Invoke(null, null) : null;
+		return resources.TryGetValue(path, out method) ? (GameObject)Invoke(method) : null;
 	}
 
 	public static GameObject Obj(string name, Transform parent = null, params Type[] components)
@@ -60,11 +74,6 @@ public static partial class Layouts
 	public static GameObject Obj(string name, GameObject parent, params Type[] components)
 	{
 		return Obj(name, parent != null ? parent.transform : null, components);
-	}
-
-	public static T Add<T>(GameObject go) where T : Component
-	{
-		return go.AddComponent<T>();
 	}
 
 	public static GameObject Inactive(GameObject go)

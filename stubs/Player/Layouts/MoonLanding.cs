@@ -18,7 +18,7 @@ public static partial class Layouts
 		cam.AddComponent<CameraMoonLanding>().hud = canvas.GetComponent<Canvas>();
 		PopUp pop = At(Obj("InfoPopUp", cam), 0, 2, 15).AddComponent<PopUp>();
 		pop.duration = 2;
-		Tk("Text", pop.gameObject, "");
+		Inactive(Tk("Text", pop.gameObject, ""));
 
 		GameObject sun = Obj("Sun", (Transform)null, typeof(Light));
 		sun.GetComponent<Light>().type = LightType.Directional;

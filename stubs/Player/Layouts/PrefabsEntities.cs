@@ -112,7 +112,7 @@ public static partial class Layouts
 		return go;
 	}
 
-	// A UFO that follows the rocket's AI points and shoots it with its two guns when their raycast finds the rocket.
+	// A UFO that follows the rocket's AI points and shoots with its two guns: when their raycast finds the rocket, or (wave UFO) once the rocket is in its targeting sphere and ahead.
 	static GameObject Ufo(string name, bool shield)
 	{
 		EntityController ufo = Enemy<EntityController>(name, new Vector3(4, 1.5f, 4), new Color(0.5f, 0.8f, 0.4f), Quaternion.Euler(0, 90, 0), 22, 30, 0.4f, 5, 1);
@@ -123,8 +123,11 @@ public static partial class Layouts
 		follow.speed = 2;
 		follow.distanceTooClose = 12;
 		GameObject gun0 = Barrels(go, "Gun0", new Vector3(-1.2f, 0, 1.5f)), gun1 = Barrels(go, "Gun1", new Vector3(1.2f, 0, 1.5f));
-		GunTargetingRaycast aim = gun0.AddComponent<GunTargetingRaycast>();
-		aim.shootingRange = 60;
+		GunTargetingBase aim = shield ? (GunTargetingBase)gun0.AddComponent<GunTargetingRaycast>() : go.AddComponent<GunTargetingSphere>();
+		if (shield)
+			((GunTargetingRaycast)aim).shootingRange = 60;
+		else
+			((GunTargetingSphere)aim).diameter = 40;
 		EntityGunned gunned = go.AddComponent<EntityGunned>();
 		gunned.targeting = aim;
 		gunned.bulletPrefab = Resources.Load<GameObject>("Prefabs/EnemyBullet");
@@ -133,7 +136,7 @@ public static partial class Layouts
 		gunned.delayBetweenShots = 0.5f;
 		gunned.bulletsInPoolPerGun = 8;
 		gunned.shootingRange = 60;
-		gunned.targetInAngle = 10;
+		gunned.targetInAngle = shield ? 10 : 30;
 		gunned.bulletLifetime = 1.5f;
 		gunned.sound = "Laser001";
 		return go;

@@ -31,7 +31,7 @@ public static partial class Layouts
 		waves.enabled = false;
 
 		GameObject ui = FlightUi();
-		Tk("Text", At(Obj("Timer", ui, typeof(Timer)), 0, 10, 0), "00:00.00");
+		Inactive(Tk("Text", At(Obj("Timer", ui, typeof(Timer)), 0, 10, 0), "00:00.00"));
 		GameObject results = Obj("Results", ui, typeof(ServerData), typeof(FlightResultsSurvival));
 		GameObject full = Inactive(Obj("Full", Obj("Summary", results)));
 		Tk("Value", Tk("Time", full, "Survival time"), "00:00.00");
