@@ -79,11 +79,11 @@ public class FlightResultsSurvival : FlightResults, ServerData.CallBack
 
         float minute = 60.0f;
         if (timer.GetTime() >= minute)
-            global.Social.ReportAchievement("ACHIEVEMENT_SURVIVED_1_MINUTE_ID");
+            global.Social.ReportAchievement(Soc.AchievementSurvivalBronze);
         if (timer.GetTime() >= 2.0f * minute)
-            global.Social.ReportAchievement("ACHIEVEMENT_SURVIVED_2_MINUTES_ID");
+            global.Social.ReportAchievement(Soc.AchievementSurvivalSilver);
         if (timer.GetTime() >= 3.0f * minute)
-            global.Social.ReportAchievement("ACHIEVEMENT_SURVIVED_3_MINUTES_ID");
+            global.Social.ReportAchievement(Soc.AchievementSurvivalGold);
     }
 
     public void OnInitialized ()

@@ -22,9 +22,9 @@ public class LaboratoryTests
 	[Fact]
 	public void Job4_HintsBlockThenUpgradeRebuildsLaunchAndBack()
 	{
-		string o = Play.Run("click HudCanvas/Main/Mission\nwait 1\nshow Ui/InfoPopUp\ntap PlatformBase/Rocket/Meshes/Hull\nshow HudCanvas/Main/Bottom\n" +
+		string o = Play.Run("click HudCanvas/Main/Mission\nwait 1\nshow Ui/InfoPopUp\ntap Rocket/Meshes/Hull\nshow HudCanvas/Main/Bottom\n" +
 			"click HudCanvas/Main/Launch\nwait 20\nclick HudCanvas/Main/Shop/Coins1\nshow HudCanvas/Main/Coins\n" +
-			"tap PlatformBase/Rocket/Meshes/Hull\nshow HudCanvas/Main/Bottom\nshow PlatformBase/Rocket/Meshes/Hull\n" + string.Format(Hold, 2.5) +
+			"tap Rocket/Meshes/Hull\nshow HudCanvas/Main/Bottom\nshow Rocket/Meshes/Hull\n" + string.Format(Hold, 2.5) +
 			"\nclick HudCanvas/Main/Back\nwait 1\nclick HudCanvas/Main/Mission\nwait 2\nclick HudCanvas/Main/Launch\nwait 4\n", null, Paid("coins_1"));
 		At(o, "Ui/InfoPopUp/Text: Welcome\\nat the\\nlaboratory");
 		At(o, "player: HudCanvas/Main/Launch is disabled");
@@ -44,10 +44,12 @@ public class LaboratoryTests
 	[Fact]
 	public void PartUpgradeRules()
 	{
+		if (Live.Elsewhere(this))
+			return;
 		UserData ud = null;
 		string low = null, three = null, four = null, top = null, after = null;
 		Func<float, Action> coins = c => () => { ud = Live.Global.UserData; ud.Coins = c; Live.Take(); };
-		Live.Run("click HudCanvas/Main/Mission", "wait 20", "tap PlatformBase/Rocket/Meshes/Hull",
+		Live.Run("click HudCanvas/Main/Mission", "wait 20", "tap Rocket/Meshes/Hull",
 			coins(25), string.Format(Hold, 2), "show PlatformBase/Rocket/Meshes", (Action)(() => low = Live.Take()),
 			coins(75 + 480), string.Format(Hold, 5), "show PlatformBase/Rocket/Meshes", (Action)(() => three = Live.Take()),
 			coins(860), string.Format(Hold, 3), "show PlatformBase/Rocket/Meshes", (Action)(() => four = Live.Take()),

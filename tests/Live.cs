@@ -3,14 +3,52 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Loader;
 using System.Text;
 using System.Threading;
 using UnityEngine;
 
-// A start of the app in the test's own load context: the player runs the steps (typed commands, or code run between
-// them), and the scene stays alive afterwards so that the test can call the game's objects.
+// A start of the app whose test code calls the game's objects: the test runs again in a load context of its own
+// (a new start of the app, as Play.Run makes), where the player runs the steps (typed commands, or code run between them).
 public static class Live
 {
+	class Start : AssemblyLoadContext
+	{
+		static readonly string[] Fresh = { "Tests", "Player", "Assembly-CSharp", "UnityEngine", "Plugins" };
+
+		public Start() : base(true) { }
+
+		protected override Assembly Load(AssemblyName name)
+		{
+			return Array.IndexOf(Fresh, name.Name) >= 0 ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
+		}
+	}
+
+	// Runs the calling test in a new start and returns true; returns false when already there.
+	public static bool Elsewhere(object test, [CallerMemberName] string method = null)
+	{
+		if (AssemblyLoadContext.GetLoadContext(typeof(Live).Assembly) != AssemblyLoadContext.Default)
+			return false;
+		Start start = new Start();
+		try
+		{
+			Type type = start.LoadFromAssemblyName(typeof(Live).Assembly.GetName()).GetType(test.GetType().FullName);
+			type.GetMethod(method).Invoke(Activator.CreateInstance(type), null);
+		}
+		catch (TargetInvocationException e)
+		{
+			ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+		}
+		finally
+		{
+			start.Unload();
+		}
+		return true;
+	}
+
 	class Steps : TextReader
 	{
 		readonly Queue<object> steps = new Queue<object>();
