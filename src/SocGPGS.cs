@@ -112,16 +112,12 @@ public override Soc.Leaderboard GetLeaderboard(string leaderboardId) {
 }
 
 public override bool GetPlayerScore(string leaderboardId, ref long score) {
-	bool hasScore = base.GetPlayerScore(leaderboardId, ref score);
-	/* if we have score loaded by legacy mode return it */
-	/* otherwise use new record of our score */
-	if(hasScore)
-		return true;
-
-	hasScore = playerData.ContainsKey(leaderboardId);
+	/* the new record of our score is reloaded after each report: return it */
+	/* otherwise use the score loaded by legacy mode */
+	bool hasScore = playerData.ContainsKey(leaderboardId);
 	if(hasScore)
 		score = playerData[leaderboardId].score;
-	return hasScore;
+	return hasScore || base.GetPlayerScore(leaderboardId, ref score);
 }
 
 public override bool GetPlayerRank(string leaderboardId, ref int rank) {

@@ -33,9 +33,10 @@ public class LaboratoryTests
 		At(o, "HudCanvas/Main/Bottom/Price: 100");
 		At(o, "PlatformBase/Rocket/Meshes/Hull/Selector/Percent: 0%");
 		Assert.True(At(o, "HudCanvas/Main/Bottom/Level: Level 2") > At(o, "sound: Siren"));
-		At(o, "HudCanvas/Main/Completion: 1%");
-		Assert.True(At(o, "scene: MainMenu") < At(o, "scene: Loading"));
-		Assert.True(At(o, "scene: Loading") < At(o, "scene: GamePlay"));
+		string back = o.Substring(At(o, "HudCanvas/Main/Completion: 1%"));
+		Assert.True(At(back, "scene: MainMenu") < At(back, "scene: RocketUpgrade"));
+		Assert.True(At(back, "scene: RocketUpgrade") < At(back, "scene: Loading"));
+		Assert.True(At(back, "scene: Loading") < At(back, "scene: GamePlay"));
 		Assert.DoesNotContain("exception:", o);
 	}
 

@@ -103,13 +103,19 @@ public static class Live
 			Engine.Frame();
 	}
 
-	// The game server stand-in in this process, on a free port; returns its address for GAME_SERVER.
-	public static string StartServer()
+	public static int FreePort()
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
+		return port;
+	}
+
+	// The game server stand-in in this process, on a free port; returns its address for GAME_SERVER.
+	public static string StartServer()
+	{
+		int port = FreePort();
 		new Thread(() => GameServer.Program.Main(new[] { port.ToString() })) { IsBackground = true }.Start();
 		string url = "http://127.0.0.1:" + port;
 		for (int i = 0; i < 50; i++)

@@ -38,7 +38,7 @@ public class ServerTests
 	[Fact]
 	public void ServerDown_ErrorIsLoggedAndResultsStay()
 	{
-		string o = Live.WithServer("http://127.0.0.1:9", () => Play.Run(Round + "show HudCanvas\n"));
+		string o = Live.WithServer("http://127.0.0.1:" + Live.FreePort(), () => Play.Run(Round + "show HudCanvas\n"));
 		Assert.Contains("net: POST https://game-server.example/rocketcraze3d/postsurvivaltime.php\n", o);
 		Assert.Contains("log: Error: Cannot connect to destination host\n", o);
 		Time(o);
