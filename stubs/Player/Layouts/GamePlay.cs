@@ -39,7 +39,7 @@ public static partial class Layouts
 		world.worldWidth = 200;
 		world.prefabs = new[]
 		{
-			Entry("Coin", 0.5f, 99), Entry("Fuel", 2, 99), Entry("Plane000", 1, 40, true), Entry("Nitro", 4, 99), Entry("Cloud000", 4, 35),
+			Entry("Coin", 0.5f, 99), Entry("Fuel", 2, 99), Entry("Plane000", 1, 40, true), Entry("Nitro", 4, 99), Entry("Cloud000", 4, 30),
 			Entry("AmmoBox", 5, 99), Entry("Plane001", 8, 45, true), Entry("RepairKey", 6, 99), Entry("Ufo000", 35, 80),
 			Entry("Launcher000", 45, 90), Entry("Asteroid000", 70, 99)
 		};

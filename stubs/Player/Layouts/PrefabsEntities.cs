@@ -99,9 +99,9 @@ public static partial class Layouts
 		go.layer = LayerOf("Cloud");
 		BoxCollider box = go.AddComponent<BoxCollider>();
 		box.isTrigger = true;
-		box.size = new Vector3(14, 6, 8);
+		box.size = new Vector3(10, 4, 6);
 		go.AddComponent<EntityThunderCloud>();
-		Shape("Mesh", go, new Vector3(14, 6, 8), new Color(0.4f, 0.4f, 0.45f, 0.8f));
+		Shape("Mesh", go, new Vector3(10, 4, 6), new Color(0.4f, 0.4f, 0.45f, 0.8f));
 		GameObject thunder = Obj("Thunder", go);
 		Lightning bolt = thunder.AddComponent<Lightning>();
 		bolt.points = new[] { new Vector3(0, -3, 0), new Vector3(1, -9, 0), new Vector3(-1, -15, 0) };
