@@ -69,7 +69,7 @@ public class CameraMoonLanding : MonoBehaviour
 					"and get the latest\n" +
 					"news about our\n" +
 					"upcoming titles\n\n" +
-					"Thanks for playing!",global.UserData.LaunchNumber
+					"Thanks for playing!",global.UserData.MoonReachedAt
 				);
 				state = State.Idle;
 				break;

@@ -7,6 +7,7 @@ public class HudSurvival : HudCanvas
 	{
 		global.Ads.HideBottomBanner();
 		global.Ads.ShowInterstitial(1);
+		global.AudioMgr.PlayMusic("Moon");
 		global.LoadLevel("MainMenu");
 	}
 	

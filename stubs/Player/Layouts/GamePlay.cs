@@ -15,7 +15,7 @@ public static partial class Layouts
 		game.randomTime = true;
 		game.time = 12;
 		DayColors(game.dayTimeColor);
-		game.worldHeight = 10000;
+		game.worldHeight = 8000;
 		game.electricity = AnimationCurve.Linear(0, 0, 1, 1);
 		Obj("ItemHelper", go, typeof(ItemHelper));
 		FlightSky(cam);
@@ -37,11 +37,12 @@ public static partial class Layouts
 
 		BuildScene world = Obj("Main", Obj("World"), typeof(BuildScene)).GetComponent<BuildScene>();
 		world.worldWidth = 200;
+		// BuildScene picks among the entries open at a height by Perlin noise, which favours the middle of the list.
 		world.prefabs = new[]
 		{
-			Entry("Coin", 0.5f, 99), Entry("Fuel", 2, 99), Entry("Plane000", 1, 40, true), Entry("Nitro", 4, 99), Entry("Cloud000", 4, 30),
-			Entry("AmmoBox", 5, 99), Entry("Plane001", 8, 45, true), Entry("RepairKey", 6, 99), Entry("Ufo000", 35, 80),
-			Entry("Launcher000", 45, 90), Entry("Asteroid000", 70, 99)
+			Entry("RepairKey", 6, 99), Entry("Nitro", 4, 99), Entry("Plane001", 8, 45, true), Entry("Cloud000", 4, 30), Entry("Coin", 0.5f, 99),
+			Entry("Plane000", 1, 40, true), Entry("Ufo000", 35, 80), Entry("Asteroid000", 65, 99), Entry("Fuel", 2, 99),
+			Entry("Launcher000", 45, 90), Entry("AmmoBox", 5, 99)
 		};
 
 		GameObject ui = FlightUi();
@@ -129,6 +130,7 @@ public static partial class Layouts
 		GameObject items = t.Find("ItemCollider").gameObject;
 		items.layer = LayerOf("RocketItemCollider");
 		Shape("AimMissile", items, new Vector3(3, 3, 0), Color.red).AddComponent<AimMissileController>();
+		t.Find("AiTarget").GetComponent<AiTargetSphere>().radius = 6;
 		GameObject magnet = t.Find("Magnet").gameObject;
 		magnet.layer = LayerOf("Magnet");
 		magnet.GetComponent<SphereCollider>().radius = 12;
