@@ -36,6 +36,10 @@ namespace UnityEngine
 		}
 
 		// Engine hooks for the built-in components: the object became active and enabled, stopped being so, or is destroyed.
+		protected internal virtual void OnEngineAdded()
+		{
+		}
+
 		protected internal virtual void OnEngineEnable()
 		{
 		}

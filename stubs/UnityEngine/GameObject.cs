@@ -117,6 +117,7 @@ namespace UnityEngine
 			c.go = this;
 			components.Add(c);
 			Serializer.SetDefaults(c);
+			c.OnEngineAdded();
 			Engine.Added(c);
 			return c;
 		}

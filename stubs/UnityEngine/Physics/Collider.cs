@@ -61,6 +61,17 @@ namespace UnityEngine
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
+		// As in Unity, a new box fits the object's mesh
+		protected internal override void OnEngineAdded()
+		{
+			MeshFilter filter = GetComponent<MeshFilter>();
+			if (filter != null && filter.sharedMesh != null)
+			{
+				center = filter.sharedMesh.bounds.center;
+				size = filter.sharedMesh.bounds.size;
+			}
+		}
+
 		internal override Bounds WorldBounds()
 		{
 			Vector3 e = size * 0.5f;
