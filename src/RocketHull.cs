@@ -41,14 +41,12 @@ public class RocketHull : MonoBehaviour
 			flightResults.AddCoin();
 
 			PoolItem poolItem = other.GetComponent<PoolItem>();
-			if (poolItem != null)
+			LayerEntityBase baseEntity = other.GetComponent<LayerEntityBase>();
+			// A world coin (not flickering) leaves through its entity, which returns it to the pool once
+			if (baseEntity != null && !other.GetComponent<CoinFlickering>().enabled)
+				baseEntity.RemoveFromScene(gRocket);
+			else if (poolItem != null)
 				poolItem.ReturnToPool();
-			else
-			{
-				LayerEntityBase baseEntity = other.GetComponent<LayerEntityBase>();
-				if (baseEntity != null)
-					baseEntity.RemoveFromScene(gRocket);
-			}
 			Pool pool = GameObject.FindGameObjectWithTag("Pool").GetComponent<Pool>();
 			ParticleSystem starsBurstSmall = pool.Fetch<ParticleSystem>("StarsBurst");
 			starsBurstSmall.transform.position = other.transform.position;
