@@ -256,8 +256,6 @@ namespace UnityEngine
 			if (e is TargetInvocationException && e.InnerException != null)
 				e = e.InnerException;
 			Output("exception: " + e.GetType().Name + ": " + e.Message);
-			if (Environment.GetEnvironmentVariable("ENGINE_TRACE") != null)
-				Console.Error.WriteLine(e);
 		}
 
 		static MethodInfo[] Lookup(Type type, string name)
