@@ -98,7 +98,7 @@ public static partial class Layouts
 		rocket.viewScope = Scope(30, 60);
 		rocket.burnScope = Scope(1.5f, 0.8f);
 		rocket.speedScope = Scope(25, 70);
-		rocket.fuelTankScope = Scope(20, 45);
+		rocket.fuelTankScope = Scope(20, 60);
 		rocket.generatorScope = Scope(10, 25);
 		rocket.steerScope = Scope(60, 120);
 		rocket.ammoAmountScope = Scope(20, 60);
