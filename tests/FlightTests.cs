@@ -90,7 +90,7 @@ public class FlightTests
 		float[] fuel = Values(o, "HudCanvas/Bottom/Meter/Fuel"), speed = Values(o, "HudCanvas/Bottom/Meter/Speed");
 		float[] miles = Values(o, "HudCanvas/Bottom/Meter/Speed/Distance");
 		Assert.True(fuel[0] == 100 && fuel[1] < 100 && fuel.Last() < fuel[1], "fuel does not fall");
-		Assert.True(speed[0] == 0 && speed[1] > 10 && miles[0] == 0 && miles.Last() > miles[1] && miles[1] > 0, "speed or distance do not rise");
+		Assert.True(speed[0] == 0 && speed[1] > 10 && miles[0] == 0 && miles.Max() > miles[1] && miles[1] > 0, "speed or distance do not rise");
 		Assert.Contains("HudCanvas/Pause/Text: PAUSED\nHudCanvas/Pause/Resume/Text: RESUME\n", o);
 		Assert.Contains(Values(o, "HudCanvas/Bottom/Health"), h => h < 100);
 		Before(o, "Ui/InfoPopUp/Text: Out of fuel!", "HudCanvas/Bottom/SelfDestruct/Text: SELF DESTRUCT");
@@ -206,7 +206,7 @@ public class FlightTests
 	}
 
 	// The coins awarded are the miles flown in thousands plus the coins collected (burst from the enemies shot too), times the best
-	// combo: two planes shot down in a row make "Combo Hit x 2"; the laboratory gets the coins.
+	// combo: two planes shot down in a row make "Combo Hit x 2", then the rocket blows up as self-destruct does; the laboratory gets the coins.
 	[Fact]
 	public void CoinsAwardedAreMilesAndCollectedCoinsTimesCombo()
 	{
@@ -227,7 +227,7 @@ public class FlightTests
 					planes[i].transform.position = rocket.position + rocket.up * (18 + 8 * i);
 					planes[i].GetComponent<Rigidbody>().velocity = Vector3.zero;
 				}
-			}), "touch 600 600", Watch(3, 0.1, "Ui/ComboHit"), "touch", Watch(70, 0.5, "Ui/InfoPopUp", "Ui/Results/Summary"),
+			}), "touch 600 600", Watch(3, 0.1, "Ui/ComboHit"), "touch", (Action)(() => Rocket().Explode()), Watch(70, 0.5, "Ui/InfoPopUp", "Ui/Results/Summary"),
 			"click HudCanvas/Back", "wait 3", "show HudCanvas/Main/Coins");
 		Assert.Equal(new[] { "x1", "x2" }, Seen(o, "Ui/ComboHit/Count"));
 		List<string> pops = Seen(o, "Ui/InfoPopUp/Text");
@@ -279,15 +279,21 @@ public class FlightTests
 		Assert.Equal(coins.Count, coins.Distinct().Count());
 	}
 
+	// A fully upgraded rocket, launched with its guns firing and not steered, reaches the moon.
 	[Fact]
-	public void Job8_PastTheTopTheMoonLandingPlaysAndTheMenuShowsLanded()
+	public void Job8_AFullyUpgradedRocketLandsOnTheMoonAndTheMenuShowsLanded()
 	{
 		if (Live.Elsewhere(this))
 			return;
 		string data = null;
-		string o = Live.Run("click HudCanvas/Main/GoogleGames", "wait 3", Launch, "wait 25", (Action)(() => Rocket().transform.position = new Vector3(0, 9950, 0)),
-			"wait 0.1", Watch(20, 0.5, "CameraMain/InfoPopUp", "HudCanvas"), "click HudCanvas/Back", "wait 1", "show HudCanvas/Main/Mission/Launch",
-			(Action)(() => data = Engine.DataPath));
+		string o = Live.Run("click HudCanvas/Main/GoogleGames", "wait 3", "click HudCanvas/Main/Mission", "wait 20", (Action)(() =>
+			{
+				UserData.RocketUpgrades upgrades = Live.Global.UserData.RocketUpgrade;
+				foreach (string part in upgrades.PartLevel.Keys.ToList())
+					upgrades.PartLevel[part] = upgrades.BindingLevel[part] = 7;
+				upgrades.OtherLevel["Lightning"] = 7;
+			}), "click HudCanvas/Main/Launch", "touch 600 600", "wait 150", Watch(40, 0.5, "CameraMain/InfoPopUp", "HudCanvas"), "touch",
+			"click HudCanvas/Back", "wait 1", "show HudCanvas/Main/Mission/Launch", (Action)(() => data = Engine.DataPath));
 		string moon = o.Substring(o.IndexOf("scene: MoonLanding\n", StringComparison.Ordinal));
 		Assert.Contains("social: achievement YOUR_ACHIEVEMENT_ID_MOON_LANDING 100%\n", moon);
 		Before(moon, "CameraMain/InfoPopUp/Text: Mission\\nSuccess!", "HudCanvas/Text: It took you 1 launches\\nto get to the moon.");

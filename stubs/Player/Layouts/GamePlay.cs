@@ -20,8 +20,9 @@ public static partial class Layouts
 		Obj("ItemHelper", go, typeof(ItemHelper));
 		FlightSky(cam);
 
-		GameObject ground = At(Shape("Ground001", null, new Vector3(2000, 10, 200), new Color(0.3f, 0.5f, 0.2f)), 0, -5, 0);
-		ground.AddComponent<BoxCollider>().size = new Vector3(2000, 10, 200);
+		// The ground reaches past wherever a falling rocket can drift.
+		GameObject ground = At(Shape("Ground001", null, new Vector3(100000, 10, 100000), new Color(0.3f, 0.5f, 0.2f)), 0, -5, 0);
+		ground.AddComponent<BoxCollider>().size = new Vector3(100000, 10, 100000);
 		Body(ground, 1000).isKinematic = true;
 		GameObject platform = At(Shape("Platform", null, new Vector3(8, 2, 8), Color.gray), 0, 1, 0);
 		platform.AddComponent<BoxCollider>().size = new Vector3(8, 2, 8);
@@ -37,6 +38,8 @@ public static partial class Layouts
 
 		BuildScene world = Obj("Main", Obj("World"), typeof(BuildScene)).GetComponent<BuildScene>();
 		world.worldWidth = 200;
+		// A row every 10 m keeps the entities of one kind in view under the 15 that BuildScene pools of each.
+		world.yPace = 10;
 		// BuildScene picks among the entries open at a height by Perlin noise, which favours the middle of the list.
 		world.prefabs = new[]
 		{

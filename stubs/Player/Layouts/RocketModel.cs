@@ -94,7 +94,7 @@ public static partial class Layouts
 		body.mass = 10;
 		go.AddComponent<ObjectRotateUp>().enabled = false;
 		Rocket rocket = go.AddComponent<Rocket>();
-		rocket.hullStrengthScope = Scope(1, 0.35f);
+		rocket.hullStrengthScope = Scope(1, 0.02f);
 		rocket.viewScope = Scope(30, 60);
 		rocket.burnScope = Scope(1.5f, 0.8f);
 		rocket.speedScope = Scope(25, 70);
