@@ -252,7 +252,7 @@ public class BuildScene : MonoBehaviour
         
         if (VerticalWrap)
         {
-            worldBeginIndex = (int)(tMainCam.position.y / worldChunkHeight) - 2;
+            worldBeginIndex = Mathf.FloorToInt(tMainCam.position.y / worldChunkHeight) - 2;
             worldEndIndex = worldBeginIndex + 5;
         }
 
@@ -291,7 +291,7 @@ public class BuildScene : MonoBehaviour
 					entity.velocity = entity.prefabInstance.GetComponent<Rigidbody>().velocity;
 					entity.angularVelocity = entity.prefabInstance.GetComponent<Rigidbody>().angularVelocity;
 					entity.rotation = entity.prefabInstance.transform.rotation;
-					int previousIndex = (int)(entity.position.y / worldChunkHeight);
+					int previousIndex = Mathf.FloorToInt(entity.position.y / worldChunkHeight);
 					List<Entity> toEntity = world[previousIndex];
 					if(!toEntity.Equals(entity.worldChunk)) {
 						entity.worldChunk.Remove(entity);
@@ -337,7 +337,8 @@ public class BuildScene : MonoBehaviour
 
                     if (instance == null)
                     {
-                        return;
+                        --j;
+                        continue;
                     }
 
                     entity.prefabInstance = instance;
@@ -378,9 +379,9 @@ public class BuildScene : MonoBehaviour
         {
             return;
         }
-        int prefabType = prefabTypes.BinarySearch(prefab.name);
+        int prefabType = prefabTypes.IndexOf(prefab.name);
         Entity newEntity = new Entity(x, y, prefabType, this);
-        List<Entity> p = world[(int)(y / worldChunkHeight)];
+        List<Entity> p = world[Mathf.FloorToInt(y / worldChunkHeight)];
 		newEntity.worldChunk = p;
 		p.Add(newEntity);
 		newEntity.velocity = direction * 90;

@@ -107,9 +107,9 @@ public class EntityController : MonoBehaviour {
 
 		node.parent = null;
 		float lim = 20.0f;
-		float x = Mathf.Clamp(UnityEngine.Random.Range(-lim, lim), -5f, -5f);
-		float y = Mathf.Clamp(UnityEngine.Random.Range(-lim, lim), -5f, -5f);
-		float z = Mathf.Clamp(UnityEngine.Random.Range(-lim, lim), -5f, -5f);
+		float x = Mathf.Clamp(UnityEngine.Random.Range(-lim, lim), -5f, 5f);
+		float y = Mathf.Clamp(UnityEngine.Random.Range(-lim, lim), -5f, 5f);
+		float z = Mathf.Clamp(UnityEngine.Random.Range(-lim, lim), -5f, 5f);
 		Vector3 explosionDelta = new Vector3(x, y, z);
 		float explosionForce = UnityEngine.Random.Range(0.25f, 0.5f);
 		node.GetComponent<Rigidbody>().AddExplosionForce(explosionForce, transform.position + explosionDelta, 0f, 0f, ForceMode.Impulse);

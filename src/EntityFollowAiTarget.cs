@@ -39,6 +39,7 @@ public class EntityFollowAiTarget : MonoBehaviour {
             return;
         }
 
+        aiPointSwapTime -= Time.deltaTime;
         if (aiPointSwapTime < 0f) {
             ChooseNewAiPoint();
         }

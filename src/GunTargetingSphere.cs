@@ -55,6 +55,7 @@ public class GunTargetingSphere : GunTargetingBase
 	// Called when collider leaves.
 	void OnTriggerExit(Collider other)
 	{
-		target = null;
+		if (other == target)
+			target = null;
 	}
 }

@@ -24,7 +24,7 @@ public class PlatformBase : MonoBehaviour {
 			currentRotation = Quaternion.Lerp(transform.rotation, q, Time.deltaTime);
 		}
 		
-		rotateClank += currentRotation.eulerAngles.y - transform.rotation.eulerAngles.y;
+		rotateClank += Mathf.DeltaAngle(transform.rotation.eulerAngles.y, currentRotation.eulerAngles.y);
 		if (Mathf.Abs(rotateClank) > 15.0f) {
 			rotateClank = 0.0f;
 			global.AudioMgr.PlaySound("Clank2");	

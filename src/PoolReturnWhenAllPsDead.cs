@@ -32,6 +32,7 @@ public class PoolReturnWhenAllPsDead : MonoBehaviour, PoolItem.Listener {
     }
 	
 	public void OnReturnToPool() {
+		dt = 0.0f;
 		for (int i=0; i<ps.Length; i++) {
 			ps[i].time = 0;
 			ps[i].Stop();

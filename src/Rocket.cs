@@ -138,7 +138,8 @@ public class Rocket : MonoBehaviour {
 		if(!isDead)
 			global.AudioMgr.PlaySound("Clang");
 		speed *= 0.7f;
-		GetComponent<Rigidbody>().velocity += collision.rigidbody.mass * collision.relativeVelocity / (GetComponent<Rigidbody>().mass + collision.rigidbody.mass);
+		if(collision.rigidbody != null)
+			GetComponent<Rigidbody>().velocity += collision.rigidbody.mass * collision.relativeVelocity / (GetComponent<Rigidbody>().mass + collision.rigidbody.mass);
 	}
 
 	public float GetHullHeight() {
@@ -237,7 +238,7 @@ public class Rocket : MonoBehaviour {
 				m += t.transform.position;
 				gun[i].transform.FindChild("Barrel/Blast").GetComponent<Renderer>().material = Resources.Load<Material>("Materials/RocketGunBlast");
 			}
-			tGunLight.transform.position += m / gun.Count;
+			tGunLight.transform.position = m / gun.Count;
 		}
 
 		if(booster != null) {

@@ -200,6 +200,6 @@ public class RocketPartEngine : RocketPartBase
 	public void Resume()
 	{
 			// start fumes, if we got fuel
-			AdjustThrottle(throttle);
+			AdjustThrottle(0);
 	}
 }

@@ -132,7 +132,7 @@ public class RocketPartGun : RocketPartBase
 	{
 
 		// pause ignore
-		if (Time.fixedDeltaTime == 0) {
+		if (Time.deltaTime == 0) {
 			return;
 		}
 

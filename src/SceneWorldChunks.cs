@@ -42,7 +42,8 @@ public class SceneWorldChunks
 		}
 
 		set {
-			this [idx] = value;
+			chunks.Find (this [idx]).Value = value;
+			chunks.CopyTo (arrayHelper, 0);
 		}
 	}
 
@@ -60,7 +61,7 @@ public class SceneWorldChunks
 		}
 
 		float playerY = GameObject.FindGameObjectWithTag ("Player").transform.position.y;
-		int chunkIdx = (int)(playerY / scene.worldChunkHeight);
+		int chunkIdx = Mathf.FloorToInt (playerY / scene.worldChunkHeight);
 		// With 4 chunks and bottomIdx 0, the middle is chunk 1. A player in chunk 3 gives diff 2,
 		// so two chunks move to the top and bottomIdx ends at 2.
 		int middleChunkIdx = (int)(chunks.Count * 0.5f + bottomIdx) - 1;

@@ -1,6 +1,6 @@
 /*
  * Points this camera at a temporary render texture of full or half screen size, with a 24-bit
- * depth buffer only when depthBuffer is set.
+ * depth buffer only when depthBuffer is set, and hands the texture back when destroyed.
  */
 using UnityEngine;
 
@@ -17,5 +17,9 @@ public class SetupRTInCamera : MonoBehaviour {
 		                                                                    depthBuffer? 24 : 0);
 		// Point filtering samples single texels without blending their neighbours.
 		GetComponent<Camera> ().targetTexture.filterMode = FilterMode.Point;
+	}
+
+	void OnDestroy () {
+		RenderTexture.ReleaseTemporary (GetComponent<Camera> ().targetTexture);
 	}
 }

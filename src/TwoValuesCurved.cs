@@ -9,7 +9,7 @@ public TwoValuesCurved(): base() {
 }
 
 public TwoValuesCurved(float first, float second, AnimationCurve curve = null) : base(first, second) {
-	this.curve = curve;
+	this.curve = curve ?? AnimationCurve.Linear(0f, 0f, 1f, 1f);
 }
 
 public float GetValueAt(float i) {

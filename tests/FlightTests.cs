@@ -52,7 +52,7 @@ public class FlightTests
 		return GameObject.FindWithTag("Player").GetComponent<Rocket>();
 	}
 
-	static Action Upgrade(int hull)
+	public static Action Upgrade(int hull)
 	{
 		return () =>
 		{

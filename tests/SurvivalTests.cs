@@ -30,8 +30,9 @@ public class SurvivalTests
 				}
 			}
 		};
-		string o = Live.WithServer("http://127.0.0.1:" + Live.FreePort(), () => Live.Run("click HudCanvas/Main/Survival", FlightTests.Watch(7, 0.25, "Ui/InfoPopUp"),
-			"show Ui/Timer", waves, "show Ui/Timer", "wait 40", FlightTests.Watch(25, 0.25, "Ui/InfoPopUp"), "show Ui/Results", "show HudCanvas",
+		string o = Live.WithServer("http://127.0.0.1:" + Live.FreePort(), () => Live.Run("wait 0.1", FlightTests.Upgrade(6), "click HudCanvas/Main/Survival", FlightTests.Watch(7, 0.25, "Ui/InfoPopUp"),
+			"show Ui/Timer", waves, "show Ui/Timer",
+			(Action)(() => GameObject.FindWithTag("Player").GetComponent<Rocket>().Explode()), FlightTests.Watch(25, 0.25, "Ui/InfoPopUp"), "show Ui/Results", "show HudCanvas",
 			"click HudCanvas/Back", "wait 3", "show HudCanvas/Main/Survival/Record", (Action)(() => data = Engine.DataPath)));
 
 		List<string> pops = FlightTests.Seen(o, "Ui/InfoPopUp/Text");

@@ -199,6 +199,9 @@ namespace UnityEngine
 						Stop(c);
 				foreach (GameObject g in tree)
 					foreach (Component c in g.components.ToArray())
+						Farewell(c);
+				foreach (GameObject g in tree)
+					foreach (Component c in g.components.ToArray())
 						Finish(c);
 				Transform p = go.trans.parentT;
 				if (p != null)
@@ -212,6 +215,7 @@ namespace UnityEngine
 			else if (obj is Component c)
 			{
 				Stop(c);
+				Farewell(c);
 				Finish(c);
 				c.go.components.Remove(c);
 			}
@@ -236,17 +240,21 @@ namespace UnityEngine
 				Call(mb, "OnDisable", null, out _);
 		}
 
+		// As in Unity, every script of a destroyed object hears OnDestroy before any of its components goes.
+		static void Farewell(Component c)
+		{
+			if (c.destroyed || !(c is MonoBehaviour mb))
+				return;
+			StopCoroutines(mb, co => true);
+			CancelInvoke(mb, null);
+			if (c.awoken)
+				Call(mb, "OnDestroy", null, out _);
+		}
+
 		static void Finish(Component c)
 		{
 			if (c.destroyed)
 				return;
-			if (c is MonoBehaviour mb)
-			{
-				StopCoroutines(mb, co => true);
-				CancelInvoke(mb, null);
-				if (c.awoken)
-					Call(mb, "OnDestroy", null, out _);
-			}
 			c.OnEngineDestroy();
 			c.destroyed = true;
 		}
@@ -415,6 +423,7 @@ namespace UnityEngine
 			RunInvokes();
 			ForRunning("LateUpdate", true);
 			RunCoroutines(Phase.EndOfFrame);
+			Application.WriteScreenshot();
 			for (int i = 0; i < doomed.Count; i++)
 				if (doomed[i].Value <= Time.timeD + 1e-5)
 				{

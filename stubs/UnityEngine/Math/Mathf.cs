@@ -25,6 +25,13 @@ namespace UnityEngine
 		public static float Clamp01(float v) { return v < 0 ? 0 : v > 1 ? 1 : v; }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float Repeat(float t, float length) { return Clamp(t - (float)Math.Floor(t / length) * length, 0, length); }
+		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
+
+		public static float DeltaAngle(float current, float target)
+		{
+			float d = Repeat(target - current, 360);
+			return d > 180 ? d - 360 : d;
+		}
 
 		public static float PingPong(float t, float length)
 		{
