@@ -165,7 +165,10 @@ public class Ads : MonoBehaviour
 			adsEnabled = value;
 			if (!value)
 			{
-				ads[bannerIdx].HideBanner();
+				if (ads != null)
+				{
+					ads[bannerIdx].HideBanner();
+				}
 				return;
 			}
 			

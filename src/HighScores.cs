@@ -16,7 +16,7 @@ public class HighScores : MonoBehaviour
 			IDictionary item = (IDictionary) times[i];
 			
 			string name = (string.IsNullOrEmpty((string) item["name"])) ? "Anonymous" : (string) item["name"];
-			float time = float.Parse((string) item["time"]);
+			float time = float.Parse((string) item["time"], System.Globalization.CultureInfo.InvariantCulture);
 			int platform = int.Parse((string) item["platform"]);
 			GameObject child = CreateHighScoreEntry(((time != lastTime) ? (from + i) : yourRank), name, time, platform);
 			child.transform.parent = go.transform;

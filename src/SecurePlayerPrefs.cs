@@ -129,6 +129,7 @@ public static class SecurePlayerPrefs
 		string newValue = encryptionMethod.Encrypt(value.ToString(), password);
 		
 		PlayerPrefs.SetString(newKey, newValue);
+		isSaved = false;
 	}
 	
 	public static bool GetBool(string key, string password)

@@ -78,7 +78,7 @@ public class ServerData : MonoBehaviour
 			// survivalRank and survivalTime keep their earlier values.
 			if (!string.Equals(rank, "0")) {
 				survivalRank = int.Parse (rank);
-				survivalTime = float.Parse((string)json ["time"]);
+				survivalTime = float.Parse((string)json ["time"], System.Globalization.CultureInfo.InvariantCulture);
 			}
 
 			highscores = (IList)json ["highscores"];
@@ -138,11 +138,12 @@ public class ServerData : MonoBehaviour
 		string url = "https://game-server.example/rocketcraze3d/postsurvivaltime.php";
 
 		WWWForm form = new WWWForm ();
-		form.AddField ("udid", UnityHelper.GetUniqueDeviceId ());
+		string udid = UnityHelper.GetUniqueDeviceId ();
+		form.AddField ("udid", udid == null ? string.Empty : udid);
 		form.AddField ("platform", UnityHelper.GetPlatformId ());
 		form.AddField ("name", global.UserData.NickName);
-		// ToString uses the device's current culture for the decimal separator.
-		form.AddField ("time", time.ToString ());
+		// The time goes with a decimal point, whatever the device's culture.
+		form.AddField ("time", time.ToString (System.Globalization.CultureInfo.InvariantCulture));
 		Dictionary<string, string> headers = form.headers;
 		byte[] rawData = form.data;
 		

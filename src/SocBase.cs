@@ -11,6 +11,7 @@ public class SocBase : MonoBehaviour {
 private string[] leaderboardIds;
 private Dictionary<string, ILeaderboard> userScore;
 private Dictionary<string, bool> achievementCompleted;
+private int scoresLoaded;
 
 protected Action callbackOnStartup = null;
 protected Action<bool> callbackOnAuthenticated = null;
@@ -35,7 +36,7 @@ public IEnumerator Init() {
 
 	if(!failedToAuthenticate) {
 		LoadPlayerScores();
-		while(userScore.Count != leaderboardIds.Length)
+		while(scoresLoaded != leaderboardIds.Length)
 			yield return new WaitForSeconds(1f);
 	}
 
@@ -76,11 +77,13 @@ void LoadAchievements() {
 
 void LoadPlayerScores() {
 	userScore = new Dictionary<string, ILeaderboard>();
+	scoresLoaded = 0;
 	foreach(string lbId in leaderboardIds) {
 		ILeaderboard Leaderboard = Social.CreateLeaderboard();
 		Leaderboard.id = lbId;
 		Leaderboard.SetUserFilter(new string[] {Social.localUser.id });
 		Leaderboard.LoadScores((bool success) => {
+			scoresLoaded++;
 			if(success) {
 				userScore.Add(Leaderboard.id, Leaderboard);
 			}
@@ -96,6 +99,8 @@ public void ReportAchievement(string achievementId) {
 	if(!IsAuthenticated)
 		return;
 
+	if(achievementCompleted == null)
+		achievementCompleted = new Dictionary<string, bool>();
 	if(!achievementCompleted.ContainsKey(achievementId))
 		achievementCompleted.Add(achievementId, false);
 
@@ -127,7 +132,7 @@ public void ReportScore(string leaderboardId, long score) {
 }
 
 public virtual bool GetPlayerScore(string leaderboardId, ref long score) {
-	if(userScore.ContainsKey(leaderboardId)) {
+	if(userScore != null && userScore.ContainsKey(leaderboardId)) {
 		score = userScore[leaderboardId].localUserScore.value;
 		return true;
 	}

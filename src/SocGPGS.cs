@@ -57,7 +57,8 @@ IEnumerator PerformUpdate(string leaderboardId) {
 					Soc.LeaderboardEntry record;
 					record = new Soc.LeaderboardEntry();
 					record.userId = score.userID;
-					record.name = FindUser(users, score.userID).userName;
+					IUserProfile user = FindUser(users, score.userID);
+					record.name = (user != null) ? user.userName : string.Empty;
 					record.score = score.value;
 					record.rank = score.rank;
 					resultData.Add(record);

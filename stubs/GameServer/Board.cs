@@ -167,11 +167,11 @@ namespace GameServer
 			};
 		}
 
-		// The client writes the time in its own culture: a decimal comma is read as a point; unreadable gives 0.
+		// The client writes the time with a decimal point; unreadable gives 0.
 		public static float ParseTime(string s)
 		{
 			float t;
-			return float.TryParse((s ?? "").Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out t) && t >= 0f ? t : 0f;
+			return float.TryParse(s ?? "", NumberStyles.Float, CultureInfo.InvariantCulture, out t) && t >= 0f ? t : 0f;
 		}
 
 		public static string FormatTime(float time)

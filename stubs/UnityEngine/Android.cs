@@ -1,6 +1,7 @@
-// Stand-in for the Unity engine API: AndroidJavaClass and AndroidJavaObject (a phone, not a TV; sharing prints the shared text).
+// Stand-in for the Unity engine API: AndroidJavaClass and AndroidJavaObject (a phone, not a TV; sharing prints the shared text and image).
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -87,7 +88,12 @@ namespace UnityEngine
 					if (intent != null && intent.action == "android.intent.action.CHOOSER")
 						intent = intent.value as AndroidJavaObject;
 					if (intent != null && intent.action == "android.intent.action.SEND")
+					{
 						Engine.Output("share: " + (intent.extras.TryGetValue("android.intent.extra.TEXT", out object text) ? text : ""));
+						string image = intent.extras.TryGetValue("android.intent.extra.STREAM", out object uri) ? (uri as AndroidJavaObject)?.value as string : null;
+						if (image != null)
+							Engine.Output("share: image " + (File.Exists(image) ? Path.GetFileName(image) : "missing"));
+					}
 					return null;
 			}
 			return null;

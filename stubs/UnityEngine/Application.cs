@@ -1,4 +1,7 @@
-// Stand-in for the Unity engine API: Application (levels, URLs, quitting) on an Android phone.
+// Stand-in for the Unity engine API: Application (levels, URLs, screenshots, quitting) on an Android phone.
+using System.IO;
+using System.IO.Compression;
+
 namespace UnityEngine
 {
 	public enum RuntimePlatform
@@ -49,8 +52,59 @@ namespace UnityEngine
 			Engine.Output("url: " + url);
 		}
 
+		static string screenshot;
+
+		// As in Unity, the file is written in the data folder once the frame is drawn (Engine.Frame calls WriteScreenshot).
 		public static void CaptureScreenshot(string filename)
 		{
+			screenshot = filename;
+		}
+
+		// Nothing is drawn, so the screenshot is a blank PNG of the screen's size: 8-bit grey, each row filter 0 and zeros.
+		internal static void WriteScreenshot()
+		{
+			if (screenshot == null)
+				return;
+			MemoryStream pixels = new MemoryStream();
+			using (ZLibStream z = new ZLibStream(pixels, CompressionLevel.Optimal, true))
+				z.Write(new byte[Screen.height * (Screen.width + 1)]);
+			byte[] header = { 0, 0, 0, 0, 0, 0, 0, 0, 8, 0, 0, 0, 0 };
+			BigEndian(header, 0, (uint)Screen.width);
+			BigEndian(header, 4, (uint)Screen.height);
+			using (FileStream f = File.Create(Path.Combine(Engine.DataPath, screenshot)))
+			{
+				f.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+				Chunk(f, "IHDR", header);
+				Chunk(f, "IDAT", pixels.ToArray());
+				Chunk(f, "IEND", new byte[0]);
+			}
+			screenshot = null;
+		}
+
+		static void BigEndian(byte[] b, int at, uint v)
+		{
+			for (int i = 0; i < 4; i++)
+				b[at + i] = (byte)(v >> (24 - 8 * i));
+		}
+
+		// A PNG chunk: length, type, data and the CRC-32 of type and data.
+		static void Chunk(Stream f, string type, byte[] data)
+		{
+			byte[] body = new byte[4 + data.Length], word = new byte[4];
+			System.Text.Encoding.ASCII.GetBytes(type, 0, 4, body, 0);
+			data.CopyTo(body, 4);
+			uint crc = 0xFFFFFFFF;
+			foreach (byte b in body)
+			{
+				crc ^= b;
+				for (int k = 0; k < 8; k++)
+					crc = (crc >> 1) ^ (0xEDB88320 & (uint)-(int)(crc & 1));
+			}
+			BigEndian(word, 0, (uint)data.Length);
+			f.Write(word);
+			f.Write(body);
+			BigEndian(word, 0, ~crc);
+			f.Write(word);
 		}
 
 		public static void Quit()
