@@ -1,6 +1,6 @@
 /*
  * Fires onPressHold on every frame while the pointer is held down. Lifting the pointer or sliding
- * it off fires onPressExit and stops the repeats. Disabling the object clears the hold without
+ * it off fires onPressExit once and stops the repeats; a pointer that was not pressed fires nothing. Disabling the object clears the hold without
  * firing onPressExit, so holding does not resume when it is enabled again.
  */
 using UnityEngine.Events;
@@ -33,6 +33,8 @@ public class PressAndHoldEventTrigger : UIBehaviour, IPointerDownHandler, IPoint
 
     public void OnPointerUp(PointerEventData eventData)
     {
+        if (!isPointerDown)
+            return;
         isPointerDown = false;
         onPressExit.Invoke();
     }
@@ -41,6 +43,8 @@ public class PressAndHoldEventTrigger : UIBehaviour, IPointerDownHandler, IPoint
     {
         // Leaving the element ends the hold, so dragging off stops the repeats even if the pointer
         // stays down.
+        if (!isPointerDown)
+            return;
         isPointerDown = false;
         onPressExit.Invoke();
     }

@@ -36,7 +36,8 @@ public class AdsSocialTests
 	{
 		string data = Play.NewData();
 		Play.Run("click HudCanvas/Main/Mission\nwait 20\nclick HudCanvas/Main/Shop/FullVersion\nquit\n", data, LaboratoryTests.Paid("full_ver"));
-		string o = Play.Run("click HudCanvas/Main/Mission\nwait 1\nclick HudCanvas/Main/Launch\nwait 90\nshow HudCanvas\nclick HudCanvas/Back\nwait 3\n", data);
+		string o = Play.Run("click HudCanvas/Main/Mission\nwait 1\nclick HudCanvas/Main/Shop/FullVersion\nclick HudCanvas/Main/Launch\nwait 90\nshow HudCanvas\n" +
+			"click HudCanvas/Back\nwait 3\n", data, LaboratoryTests.Paid("full_ver"));
 		Assert.Empty(Lines(o, "ad: "));
 		Assert.Contains("HudCanvas/Back/Text: BACK\n", o);
 		Assert.EndsWith("scene: RocketUpgrade\nsound: Swosh\n", o);

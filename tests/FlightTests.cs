@@ -107,6 +107,7 @@ public class FlightTests
 		Assert.Contains("Ui/Results/Summary/Full/ComboHit/Value: x 0\n", o);
 		Assert.Contains("HudCanvas/Back/Text: BACK\nHudCanvas/Tweet/Text: TWEET\n", o);
 		Assert.Contains("share: Download and play ROCKET CRAZE 3D", o);
+		Assert.Contains("share: image RocketCraze3D.png\n", o);
 		Before(o, "ad: interstitial shown", "scene: RocketUpgrade");
 		Assert.EndsWith("HudCanvas/Main/Coins: " + (miles2 / 1000 + coins) + "\n", o);
 		Assert.DoesNotContain("exception:", o);
@@ -301,5 +302,27 @@ public class FlightTests
 		Assert.EndsWith("scene: MainMenu\nad: banner shown\nHudCanvas/Main/Mission/Launch: Landed at 1 launch\n", Lines(o, "scene: ", "ad: ", "HudCanvas/Main/"));
 		Assert.DoesNotContain("exception:", o);
 		Assert.Contains("HudCanvas/Main/Mission/Launch: Landed at 1 launch\n", Play.Run("show HudCanvas/Main/Mission/Launch\n", data));
+	}
+
+	// The aim sphere keeps its target while another collider leaves it, and loses it when the target leaves.
+	[Fact]
+	public void TargetingSphereForgetsOnlyTheTargetThatLeaves()
+	{
+		Engine.Reset();
+		GunTargetingSphere sphere = new GameObject("Ufo001").AddComponent<GunTargetingSphere>();
+		Collider hull = new GameObject("Hull").AddComponent<BoxCollider>(), cloud = new GameObject("Cloud").AddComponent<BoxCollider>();
+		sphere.SendMessage("OnTriggerEnter", cloud);
+		sphere.SendMessage("OnTriggerEnter", hull);
+		sphere.SendMessage("OnTriggerExit", cloud);
+		Assert.Same(hull.transform, sphere.GetTarget());
+		sphere.SendMessage("OnTriggerExit", hull);
+		Assert.False(sphere.Aimed());
+	}
+
+	// A value between two numbers follows its curve, a straight line when none is given.
+	[Fact]
+	public void TwoValuesWithoutACurveAreLinear()
+	{
+		Assert.Equal(7.5f, new TwoValuesCurved(5, 10).GetValueAt(0.5f), 4);
 	}
 }

@@ -49,13 +49,16 @@ public class LaboratoryTests
 			return;
 		UserData ud = null;
 		string low = null, three = null, four = null, top = null, after = null;
+		int exits = 0;
 		Func<float, Action> coins = c => () => { ud = Live.Global.UserData; ud.Coins = c; Live.Take(); };
 		Live.Run("click HudCanvas/Main/Mission", "wait 20", "tap Rocket/Meshes/Hull",
 			coins(25), string.Format(Hold, 2), "show PlatformBase/Rocket/Meshes", (Action)(() => low = Live.Take()),
 			coins(75 + 480), string.Format(Hold, 5), "show PlatformBase/Rocket/Meshes", (Action)(() => three = Live.Take()),
 			coins(860), string.Format(Hold, 3), "show PlatformBase/Rocket/Meshes", (Action)(() => four = Live.Take()),
 			coins(100000), string.Format(Hold, 30), (Action)(() => top = Live.Take()),
-			string.Format(Hold, 2), (Action)(() => after = Live.Take()));
+			string.Format(Hold, 2), (Action)(() => after = Live.Take()), (Action)(() =>
+				GameObject.Find("HudCanvas/Main/Bottom/PartUpgrade").GetComponent<PressAndHoldEventTrigger>().onPressExit.AddListener(() => exits++)),
+			"release HudCanvas/Main/Bottom/PartUpgrade", string.Format(Hold, 1));
 
 		Assert.Contains("HudCanvas/Main/Bottom/Level: Level 1\n", low);
 		Assert.Contains("HudCanvas/Main/Bottom/PartUpgrade/Progress: 25\n", low);
@@ -81,6 +84,8 @@ public class LaboratoryTests
 		Assert.DoesNotContain("sound: Siren", after);
 		Assert.InRange(ud.Coins, 100000 - 1240 - 1620 - 2000 - 1, 100000 - 1240 - 1620 - 2000 + 1);
 		Assert.Equal(7, ud.RocketUpgrade.PartLevel["Hull"]);
+		// A finger that leaves without a press ends no hold; lifting one ends its hold once.
+		Assert.Equal(1, exits);
 	}
 
 	[Fact]

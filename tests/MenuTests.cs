@@ -56,10 +56,12 @@ public class MenuTests
 		Assert.True(launch2 > 0);
 		Assert.DoesNotContain("music: ", o.Substring(0, launch2));
 
-		o = Play.Run("show HudCanvas/Main/Mission\nclick HudCanvas/Main/Settings\nwait 0.5\nshow HudCanvas/Settings\n", data);
+		o = Play.Run("show HudCanvas/Main/Mission\nclick HudCanvas/Main/Settings\nwait 0.5\nshow HudCanvas/Settings\n" +
+			"click HudCanvas/Settings/Input\nclick HudCanvas/Settings/Input\nshow HudCanvas/Settings/Input\n", data);
 		Assert.Contains("music: Moon\n", o);
 		Assert.Contains("HudCanvas/Main/Mission/Launch: Launch 1\n", o);
 		Assert.Contains("HudCanvas/Settings/Sfx: SFX ON\nHudCanvas/Settings/Music: MUSIC ON\nHudCanvas/Settings/Input: INPUT\\nTILT\n", o);
+		Assert.EndsWith("HudCanvas/Settings/Input: INPUT\\nTILT\n", o);
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -19,9 +20,19 @@ public class ServerTests
 		return m.Groups[1].Value;
 	}
 
+	// A device whose culture writes a decimal comma and groups with a point.
+	static CultureInfo Comma()
+	{
+		CultureInfo c = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		c.NumberFormat.NumberDecimalSeparator = ",";
+		c.NumberFormat.NumberGroupSeparator = ".";
+		return c;
+	}
+
 	[Fact]
 	public async Task Job10_RoundTimeIsPostedAndRankedAgainstAnotherDevice()
 	{
+		CultureInfo.CurrentCulture = Comma();
 		string server = Live.StartServer();
 		using (HttpClient http = new HttpClient())
 		{
@@ -53,6 +64,7 @@ public class ServerTests
 	{
 		if (Live.Elsewhere(this))
 			return;
+		CultureInfo.CurrentCulture = Comma();
 		string first = Live.StartServer(), empty = Live.StartServer();
 		ServerData data = null;
 		UserData ud = null;
@@ -83,5 +95,6 @@ public class ServerTests
 		})));
 		Assert.DoesNotContain("exception:", Live.Output.ToString());
 		Assert.Contains("log: Round 'n Round installation coins awarded!", Live.Output.ToString());
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 	}
 }

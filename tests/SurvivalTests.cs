@@ -30,6 +30,7 @@ public class SurvivalTests
 				}
 			}
 		};
+		// A hull-6 rocket lives through the 30 s of waves; then it blows up, as self-destruct does.
 		string o = Live.WithServer("http://127.0.0.1:" + Live.FreePort(), () => Live.Run("wait 0.1", FlightTests.Upgrade(6), "click HudCanvas/Main/Survival", FlightTests.Watch(7, 0.25, "Ui/InfoPopUp"),
 			"show Ui/Timer", waves, "show Ui/Timer",
 			(Action)(() => GameObject.FindWithTag("Player").GetComponent<Rocket>().Explode()), FlightTests.Watch(25, 0.25, "Ui/InfoPopUp"), "show Ui/Results", "show HudCanvas",
@@ -56,5 +57,22 @@ public class SurvivalTests
 		Assert.EndsWith("scene: MainMenu\nHudCanvas/Main/Survival/Record: " + time + "\n", FlightTests.Lines(o, "scene: ", "HudCanvas/Main/"));
 		Assert.DoesNotContain("exception:", o);
 		Assert.Contains("HudCanvas/Main/Survival/Record: " + time + "\n", Play.Run("show HudCanvas/Main/Survival/Record\n", data));
+	}
+
+	// The waves' enemy is found by its name in the world's prefab list, whatever order the list has.
+	[Fact]
+	public void WavesSpawnTheirEnemyWhateverThePrefabOrder()
+	{
+		if (Live.Elsewhere(this))
+			return;
+		int ufos = 0;
+		string o = Live.Run("click HudCanvas/Main/Survival", (Action)(() =>
+		{
+			BuildScene world = GameObject.Find("World/Main").GetComponent<BuildScene>();
+			world.prefabs = new[] { world.prefabs[0], new EntityEntry { prefab = Resources.Load<GameObject>("Prefabs/Plane000"), end = 0 },
+				new EntityEntry { prefab = Resources.Load<GameObject>("Prefabs/Asteroid000"), end = 0 } };
+		}), "wait 12", (Action)(() => ufos = GameObject.Find("World/Main").transform.Cast<Transform>().Count(t => t.name == "Ufo001" && t.gameObject.activeSelf)));
+		Assert.True(ufos > 0, "no enemy came");
+		Assert.DoesNotContain("exception:", o);
 	}
 }
