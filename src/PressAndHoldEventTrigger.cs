@@ -1,7 +1,8 @@
 /*
  * Fires onPressHold on every frame while the pointer is held down. Lifting the pointer or sliding
- * it off fires onPressExit once and stops the repeats; a pointer that was not pressed fires nothing. Disabling the object clears the hold without
- * firing onPressExit, so holding does not resume when it is enabled again.
+ * it off fires onPressExit once and stops the repeats; a pointer that was not pressed fires
+ * nothing. Disabling the object clears the hold without firing onPressExit, so holding does not
+ * resume when it is enabled again.
  */
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
