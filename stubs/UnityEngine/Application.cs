@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine API: Application (levels, URLs, screenshots, quitting) on an Android phone.
+using System.Buffers.Binary;
 using System.IO;
 using System.IO.Compression;
 
@@ -69,8 +70,8 @@ namespace UnityEngine
 			using (ZLibStream z = new ZLibStream(pixels, CompressionLevel.Optimal, true))
 				z.Write(new byte[Screen.height * (Screen.width + 1)]);
 			byte[] header = { 0, 0, 0, 0, 0, 0, 0, 0, 8, 0, 0, 0, 0 };
-			BigEndian(header, 0, (uint)Screen.width);
-			BigEndian(header, 4, (uint)Screen.height);
+			BinaryPrimitives.WriteInt32BigEndian(header, Screen.width);
+			BinaryPrimitives.WriteInt32BigEndian(new System.Span<byte>(header, 4, 4), Screen.height);
 			using (FileStream f = File.Create(Path.Combine(Engine.DataPath, screenshot)))
 			{
 				f.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
@@ -79,12 +80,6 @@ namespace UnityEngine
 				Chunk(f, "IEND", new byte[0]);
 			}
 			screenshot = null;
-		}
-
-		static void BigEndian(byte[] b, int at, uint v)
-		{
-			for (int i = 0; i < 4; i++)
-				b[at + i] = (byte)(v >> (24 - 8 * i));
 		}
 
 		// A PNG chunk: length, type, data and the CRC-32 of type and data.
@@ -100,10 +95,10 @@ namespace UnityEngine
 				for (int k = 0; k < 8; k++)
 					crc = (crc >> 1) ^ (0xEDB88320 & (uint)-(int)(crc & 1));
 			}
-			BigEndian(word, 0, (uint)data.Length);
+			BinaryPrimitives.WriteInt32BigEndian(word, data.Length);
 			f.Write(word);
 			f.Write(body);
-			BigEndian(word, 0, ~crc);
+			BinaryPrimitives.WriteUInt32BigEndian(word, ~crc);
 			f.Write(word);
 		}
 
