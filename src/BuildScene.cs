@@ -35,14 +35,14 @@ public class BuildScene : MonoBehaviour
 			health = 100;
 			shield = 0;
 			
-			float zRotation = outer.depth;
+			float z = outer.depth;
 			bool approachingCamera = false;
 			
 			if(outer.prefabs[typeId].depth){
 				approachingCamera = UnityEngine.Random.Range(0, 4) == 0;
-				zRotation += approachingCamera ? template.GetComponent<Rigidbody>().velocity.magnitude * 4 : 0;
+				z += approachingCamera ? template.GetComponent<Rigidbody>().velocity.magnitude * 4 : 0;
 			}
-			position = new Vector3(x, y, zRotation);
+			position = new Vector3(x, y, z);
 			prefabInstance = null;
 			
 			if(template.GetComponent<Rigidbody>() != null){
@@ -85,8 +85,8 @@ public class BuildScene : MonoBehaviour
     public float worldWidth = 800f; //amount of meters
     
 	public float yPace = 6f;
-	private float[] pefabsBegin;
-	private float[] pefabsEnd;
+	private float[] prefabsBegin;
+	private float[] prefabsEnd;
 	public static float WorldHeight = 10000f;
 	
 	private Pool pool;
@@ -118,15 +118,15 @@ public class BuildScene : MonoBehaviour
 		pool = gameObject.AddComponent<Pool>();
         prefabTypes = new List<string>();
 		
-		pefabsBegin = new float[prefabs.Length];
-		pefabsEnd	= new float[prefabs.Length];
+		prefabsBegin = new float[prefabs.Length];
+		prefabsEnd	= new float[prefabs.Length];
 		
 		for(int i = 0; i < prefabs.Length; ++i) {
 			float pBegin = WorldHeight * (prefabs[i].begin / 100f);
 			float pEnd	 = WorldHeight * (prefabs[i].end   / 100f);
 			
-			pefabsBegin[i] = pBegin;
-			pefabsEnd[i]   = pEnd;
+			prefabsBegin[i] = pBegin;
+			prefabsEnd[i]   = pEnd;
 			
 			string prefabName = prefabs[i].prefab.name;
 			prefabTypes.Add(prefabName);
@@ -181,8 +181,8 @@ public class BuildScene : MonoBehaviour
             spawnCoordinates.Clear();
 			
 			for(int j = 0; j < prefabTypes.Count; ++j) {
-				if(	   y > pefabsBegin[j] 
-					&& y < pefabsEnd[j])
+				if(	   y > prefabsBegin[j] 
+					&& y < prefabsEnd[j])
 				{
 					spawnCoordinates.Add(j);
 				}
@@ -200,19 +200,19 @@ public class BuildScene : MonoBehaviour
                 spawnedCount = 0;
             }
             var x = tPlayer.position.x - worldWidth * 0.5f + xPartSpace * spawnedCount + UnityEngine.Random.value * xPartSpace;
-            var xx = Mathf.PerlinNoise(x / worldWidth * 50, y / WorldHeight * 50);
-            xx = (xx == 1) ? 0 : xx;
-			int grid = (int)(xx * spawnCoordinates.Count);
-			if(grid >= spawnCoordinates.Count){
+            var noise = Mathf.PerlinNoise(x / worldWidth * 50, y / WorldHeight * 50);
+            noise = (noise == 1) ? 0 : noise;
+			int typeId = (int)(noise * spawnCoordinates.Count);
+			if(typeId >= spawnCoordinates.Count){
 				continue;
 			}
-			grid = spawnCoordinates[grid];
-			Entity newEntity = new Entity(x, y, grid, this);
+			typeId = spawnCoordinates[typeId];
+			Entity newEntity = new Entity(x, y, typeId, this);
 			
 			
 			newEntity.worldChunk = list;
 			
-			string type = prefabTypes[grid];
+			string type = prefabTypes[typeId];
 			
 			GameObject target = (global.Pool.IsItemAvailable(type)) ? global.Pool.Peek(type)
 																	: pool.Peek(type);
@@ -291,22 +291,22 @@ public class BuildScene : MonoBehaviour
 					entity.velocity = entity.prefabInstance.GetComponent<Rigidbody>().velocity;
 					entity.angularVelocity = entity.prefabInstance.GetComponent<Rigidbody>().angularVelocity;
 					entity.rotation = entity.prefabInstance.transform.rotation;
-					int previousIndex = Mathf.FloorToInt(entity.position.y / worldChunkHeight);
-					List<Entity> toEntity = world[previousIndex];
-					if(!toEntity.Equals(entity.worldChunk)) {
+					int chunkIndex = Mathf.FloorToInt(entity.position.y / worldChunkHeight);
+					List<Entity> chunk = world[chunkIndex];
+					if(!chunk.Equals(entity.worldChunk)) {
 						entity.worldChunk.Remove(entity);
-						entity.worldChunk = world[previousIndex];
-						world[previousIndex].Add(entity);
+						entity.worldChunk = world[chunkIndex];
+						world[chunkIndex].Add(entity);
 					}
 				}
 				else if(willBeVisible && entity.prefabInstance == null)
 				{
 					GameObject instance = null;
-                    Pool po = ( global.Pool.IsItemAvailable(entity.type) ) ? global.Pool : pool;
+                    Pool entityPool = ( global.Pool.IsItemAvailable(entity.type) ) ? global.Pool : pool;
                     List<GameObject> instancesToReturn = new List<GameObject>();
                     while (instance == null)
                     {
-                        GameObject candidate = po.Fetch(entity.type);
+                        GameObject candidate = entityPool.Fetch(entity.type);
 
                         if (candidate == null)
                         {
@@ -381,9 +381,9 @@ public class BuildScene : MonoBehaviour
         }
         int prefabType = prefabTypes.IndexOf(prefab.name);
         Entity newEntity = new Entity(x, y, prefabType, this);
-        List<Entity> p = world[Mathf.FloorToInt(y / worldChunkHeight)];
-		newEntity.worldChunk = p;
-		p.Add(newEntity);
+        List<Entity> chunk = world[Mathf.FloorToInt(y / worldChunkHeight)];
+		newEntity.worldChunk = chunk;
+		chunk.Add(newEntity);
 		newEntity.velocity = direction * 90;
 		newEntity.rotation = Quaternion.LookRotation(direction);
 	}

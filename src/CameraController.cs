@@ -191,10 +191,10 @@ public class CameraController : MonoBehaviour {
 		const float strength = 13;
 		Shake(1.5f, strength);
 
-		var timerscore = GameObject.Find("Ui/Timer");
-		if (timerscore != null)
+		var timer = GameObject.Find("Ui/Timer");
+		if (timer != null)
 		{
-			timerscore.GetComponent<Timer>().StopTiming();
+			timer.GetComponent<Timer>().StopTiming();
 		}
 
 

@@ -206,8 +206,8 @@ public class EntityController : MonoBehaviour {
 						GameObject coin = pool.Fetch("Coin", UnityEngine.Random.Range(5f, 7f));
 						coin.GetComponent<CoinFlickering>().enabled = true;
 						coin.transform.position = transform.position;
-						Vector3 force2 = new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), 0f);
-						coin.GetComponent<Rigidbody>().velocity = force2 * 75f;
+						Vector3 direction = new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), 0f);
+						coin.GetComponent<Rigidbody>().velocity = direction * 75f;
 					}
 					Camera.main.GetComponent<CameraController>().Shake(2f, 15f);
 				}

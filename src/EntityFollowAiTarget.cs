@@ -46,15 +46,15 @@ public class EntityFollowAiTarget : MonoBehaviour {
 
         switch (state) {
             case State.FlyingTowardsTarget: {
-                    Vector3 aiP = aiTarget.GetAiPoint(aiPointIdx) - transform.position;
-                    float mag = aiP.magnitude;
+                    Vector3 toAiPoint = aiTarget.GetAiPoint(aiPointIdx) - transform.position;
+                    float mag = toAiPoint.magnitude;
                     if (mag <= distanceTooClose) {
                         state = State.FlyingAwayTarget;
                         stateTime = flyingAwayTime;
                         Vector3 cross = Vector3.Cross(transform.position - player.position, -transform.right);
                         toRotation = Quaternion.LookRotation(cross);
                     } else {
-                        toRotation = Quaternion.LookRotation(aiP);
+                        toRotation = Quaternion.LookRotation(toAiPoint);
                     }
                 } break;
             case State.FlyingAwayTarget: {

@@ -9,7 +9,7 @@ public class EntityThunderCloud : MonoBehaviour
 	private GameObject thunder;
 	private float time = 0;
 	private Color origColor;
-	private Color lighteningColor;
+	private Color lightningColor;
 
 	void Awake ()
 	{
@@ -21,7 +21,7 @@ public class EntityThunderCloud : MonoBehaviour
 	{
 		thunder.SetActive(false);
         origColor = cloud.GetComponent<Renderer>().material.color;
-		lighteningColor = new Color(Color.gray.r * 0.5f, Color.gray.g * 0.5f, Color.gray.b * 0.5f, origColor.a);
+		lightningColor = new Color(Color.gray.r * 0.5f, Color.gray.g * 0.5f, Color.gray.b * 0.5f, origColor.a);
 	}
 
 	void Update ()
@@ -31,7 +31,7 @@ public class EntityThunderCloud : MonoBehaviour
 			time = Mathf.Max(time - Time.deltaTime, 0);
 			if (time <= ReactivateTime - BoltTime && thunder.activeSelf)
 				thunder.SetActive(false);
-            cloud.GetComponent<Renderer>().material.color = Color.Lerp(origColor, lighteningColor, time - ReactivateTime * 0.7f);
+            cloud.GetComponent<Renderer>().material.color = Color.Lerp(origColor, lightningColor, time - ReactivateTime * 0.7f);
 		}
 	}
 

@@ -63,8 +63,8 @@ public class Game : GameBase
 		{
 			Transform platformTrans = GameObject.Find("Platform").transform;
 			Transform[] lights = Utils.FindTransforms(platformTrans, "Light");
-			for (int layer = 0; layer < lights.Length; ++layer)
-				lights[layer].gameObject.SetActive(true);
+			for (int i = 0; i < lights.Length; ++i)
+				lights[i].gameObject.SetActive(true);
 		}
 		farAwayBoltTrigger = Random.Range(1f, 15f);
 		farAwayBoltTime = new TwoValues();

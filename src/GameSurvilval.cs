@@ -28,7 +28,7 @@ public class GameSurvilval : GameBase
 	private float origFogDensity;
 	private float origIntensity;
 
-	private Global		@global;
+	private Global		global;
 	private float		boltTime;
 	private Rocket		rocket;
 	private float		increaseWaveTimer;
@@ -65,10 +65,10 @@ public class GameSurvilval : GameBase
 
 	private void Start()
 	{
-		@global = GameObject.Find("Global").GetComponent<Global>();
+		global = GameObject.Find("Global").GetComponent<Global>();
 		rocket = GameObject.FindGameObjectWithTag("Player").GetComponent<Rocket>();
 
-		if (@global.UserData.InputType == UserData.EnumInputType.Accelerometer)
+		if (global.UserData.InputType == UserData.EnumInputType.Accelerometer)
 		{
 			GameObject.Find("/HudCanvas/Joystick").SetActive(false);
 		}
@@ -86,7 +86,7 @@ public class GameSurvilval : GameBase
 			}
 		}
 
-		@global.AudioMgr.PlayMusic("Survival");
+		global.AudioMgr.PlayMusic("Survival");
 
 		// Resources.Load returns the shared material assets, so these tints reach every cloud and
 		// smoke object; each is the ambient colour brightened by 1.3.
@@ -120,7 +120,7 @@ public class GameSurvilval : GameBase
 		popUp.QueuedPopUp("Incoming!", 0f);
 		popUp.duration = origDuration;
 
-		popUp.SetListener(new PopUpListener(@global, rocket));
+		popUp.SetListener(new PopUpListener(global, rocket));
 	}
 
 	private void Update()
@@ -168,8 +168,8 @@ public class GameSurvilval : GameBase
 	{
 		float offset = 0.85f;
 
-		float variable = Mathf.Clamp01(mainCamera.transform.position.y / (BuildScene.WorldHeight * offset));
-		return ambientLightCurve.Evaluate(Mathf.Max(0.1f, 1 - variable));
+		float height = Mathf.Clamp01(mainCamera.transform.position.y / (BuildScene.WorldHeight * offset));
+		return ambientLightCurve.Evaluate(Mathf.Max(0.1f, 1 - height));
 	}
 	/// <summary>
 	/// Falls linearly from 1 at the ground to 0.1 at half the world height. With height 1000 and y
@@ -177,8 +177,8 @@ public class GameSurvilval : GameBase
 	/// </summary>
 	public float GetLinearAmbientLightFactor()
 	{
-		float variable = Mathf.Clamp01(mainCamera.transform.position.y / (BuildScene.WorldHeight * 0.5f));
-		return Mathf.Lerp(1, 0.1f, variable);
+		float height = Mathf.Clamp01(mainCamera.transform.position.y / (BuildScene.WorldHeight * 0.5f));
+		return Mathf.Lerp(1, 0.1f, height);
 	}
 
 	public void ThunderStruck()

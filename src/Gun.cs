@@ -33,9 +33,9 @@ public class Gun : MonoBehaviour
     {
         tBarrel = transform.Find("Barrel");
         vBarrelReady = tBarrel.localPosition;
-        Transform tIdle = transform.Find("BarrelBacked");
-        vBarrelBacked = tIdle.localPosition;
-        Destroy(tIdle.gameObject);
+        Transform tBarrelBacked = transform.Find("BarrelBacked");
+        vBarrelBacked = tBarrelBacked.localPosition;
+        Destroy(tBarrelBacked.gameObject);
 
         tSpawnPoint = transform.FindChild("Barrel/SpawnPoint");
 

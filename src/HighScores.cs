@@ -8,7 +8,7 @@ public class HighScores : MonoBehaviour
 	{
 		GameObject go = new GameObject("HighScores");
 		
-		long yourRank = from;
+		long tiedRank = from;
 		float lastTime = -2989;
 		
 		for(int i = 0; i < times.Count && i < 10; i++)
@@ -18,13 +18,13 @@ public class HighScores : MonoBehaviour
 			string name = (string.IsNullOrEmpty((string) item["name"])) ? "Anonymous" : (string) item["name"];
 			float time = float.Parse((string) item["time"], System.Globalization.CultureInfo.InvariantCulture);
 			int platform = int.Parse((string) item["platform"]);
-			GameObject child = CreateHighScoreEntry(((time != lastTime) ? (from + i) : yourRank), name, time, platform);
+			GameObject child = CreateHighScoreEntry(((time != lastTime) ? (from + i) : tiedRank), name, time, platform);
 			child.transform.parent = go.transform;
 			child.transform.localPosition = new Vector3(0, -i * 0.3f, 0);
 			
 			if(time != lastTime)
 			{
-				yourRank = from + i;
+				tiedRank = from + i;
 			}
 			lastTime = time;
 		}

@@ -4,19 +4,19 @@ public class ObjectRotateUp : MonoBehaviour
 {
     public float rotateSpeed = 30f;
     private Rigidbody rb;
-    private Quaternion r;
+    private Quaternion rotationStep;
     void Start()
     {
         rb = GetComponent<Rigidbody>();
         if (rb != null)
         {
-            r = Quaternion.AngleAxis(rotateSpeed*0.025f, Vector3.up);
+            rotationStep = Quaternion.AngleAxis(rotateSpeed*0.025f, Vector3.up);
         }
     }
     void FixedUpdate()
     {
         if (rb != null)
-            rb.rotation *= r;
+            rb.rotation *= rotationStep;
     }
 
     void Update()

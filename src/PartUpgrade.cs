@@ -14,21 +14,21 @@ public class PartSelector : MonoBehaviour
 		transform.localPosition = part.gameObject.GetComponent<BoxCollider>().center;
 		transform.localRotation = Quaternion.identity;
 
-		string textText = part.name;
-		if (string.Equals(textText, "FuelTank")) {
-			textText = "Fuel\nTank";
+		string label = part.name;
+		if (string.Equals(label, "FuelTank")) {
+			label = "Fuel\nTank";
 		}
-		if (string.Equals(textText, "Generator")) {
-			textText = "Nitro\nTank";
+		if (string.Equals(label, "Generator")) {
+			label = "Nitro\nTank";
 		}
-		if (string.Equals(textText, "Ammo")) {
-			textText = "Ammo\nClip";
+		if (string.Equals(label, "Ammo")) {
+			label = "Ammo\nClip";
 		}
 		
 		icon = transform.FindChild("Icon").GetComponent<MeshRenderer>();
 		text = transform.FindChild("Text").GetComponent<tk2dTextMesh>();
 		percent = transform.FindChild("Percent").GetComponent<tk2dTextMesh>();
-		text.text = textText;
+		text.text = label;
 		
 		Select = string.Equals(part.name, PartUpgrade.CurrentSelection);
 	}
@@ -43,9 +43,9 @@ public class PartSelector : MonoBehaviour
 			} else {
 				Global global = GameObject.Find("Global").GetComponent<Global>();
 				
-				bool enabled = global.UserData.RocketUpgrade.PartLevel[PartUpgrade.CurrentSelection] < 7;
-				percent.gameObject.SetActive(enabled && value);
-				if (enabled && value) {
+				bool upgradable = global.UserData.RocketUpgrade.PartLevel[PartUpgrade.CurrentSelection] < 7;
+				percent.gameObject.SetActive(upgradable && value);
+				if (upgradable && value) {
 					Percent = (int)global.UserData.RocketUpgrade.PartPercent[PartUpgrade.CurrentSelection];
 				}
 				

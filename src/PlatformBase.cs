@@ -6,7 +6,7 @@ public class PlatformBase : MonoBehaviour {
 	private Transform selection;
 	private float angle;
 	
-	private Quaternion q;
+	private Quaternion targetRotation;
 	private float rotateFactor, rotateClank;
 
     void Start () {
@@ -20,8 +20,8 @@ public class PlatformBase : MonoBehaviour {
 		if (rotateFactor != 0.0f) {
 			rotateFactor = Mathf.Lerp(rotateFactor, 0.0f, Time.deltaTime);
 			currentRotation = transform.rotation*Quaternion.AngleAxis(rotateFactor, Vector3.up);
-		} else if (q != Quaternion.identity) {
-			currentRotation = Quaternion.Lerp(transform.rotation, q, Time.deltaTime);
+		} else if (targetRotation != Quaternion.identity) {
+			currentRotation = Quaternion.Lerp(transform.rotation, targetRotation, Time.deltaTime);
 		}
 		
 		rotateClank += Mathf.DeltaAngle(transform.rotation.eulerAngles.y, currentRotation.eulerAngles.y);
@@ -41,7 +41,7 @@ public class PlatformBase : MonoBehaviour {
 				Vector3 cameraForward = -Camera.main.transform.forward;
 				Vector3 partForward = new Vector3(selection.forward.x, 0.0f, selection.forward.z).normalized;
 				angle = Vector3.Angle(cameraForward, partForward)*Mathf.Sign(Vector3.Dot(-Vector3.up, Vector3.Cross(cameraForward, partForward)));
-				q = transform.rotation*Quaternion.AngleAxis(angle, Vector3.up);
+				targetRotation = transform.rotation*Quaternion.AngleAxis(angle, Vector3.up);
 			} else {
 				selection = null;
 			}
@@ -50,6 +50,6 @@ public class PlatformBase : MonoBehaviour {
 	
 	public void Rotate(float rotateFactor) {
 		this.rotateFactor = rotateFactor;
-		q = Quaternion.identity;
+		targetRotation = Quaternion.identity;
 	}
 }

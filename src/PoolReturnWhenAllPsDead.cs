@@ -6,7 +6,7 @@ public class PoolReturnWhenAllPsDead : MonoBehaviour, PoolItem.Listener {
 	private ParticleSystem[] ps;
 	private PoolItem poolItem;
 	private float longestLife;
-	private float dt;
+	private float elapsed;
 	
 	void Awake() {
 		ps = transform.GetComponentsInChildren<ParticleSystem>();
@@ -24,15 +24,15 @@ public class PoolReturnWhenAllPsDead : MonoBehaviour, PoolItem.Listener {
 	}
 	
 	void Update () {
-		dt += Time.deltaTime;
-		if (dt > longestLife) {
-			dt = 0.0f;
+		elapsed += Time.deltaTime;
+		if (elapsed > longestLife) {
+			elapsed = 0.0f;
 			poolItem.ReturnToPool();
 		}
     }
 	
 	public void OnReturnToPool() {
-		dt = 0.0f;
+		elapsed = 0.0f;
 		for (int i=0; i<ps.Length; i++) {
 			ps[i].time = 0;
 			ps[i].Stop();

@@ -81,11 +81,11 @@ public class PopUp : MonoBehaviour
 			comboTime = Mathf.Max(0.0f, comboTime - Time.deltaTime);
 			
 			if (comboTime <= FadingTime) {
-				float aux = 1.0f - comboTime*(1.0f/FadingTime);
+				float fade = 1.0f - comboTime*(1.0f/FadingTime);
 				Vector3 squashScale = squash ? new Vector3(origScale.x*3, 0.25f, 1) : origScale*3;
-				transform.localScale = Vector3.Lerp(origScale*GrowScale, squashScale, aux);
-				popupText.GetComponent<tk2dTextMesh>().color = Color.Lerp(origTextColor, new Color(origTextColor.r, origTextColor.g, origTextColor.b, 0.0f), aux);
-				if (comboCount != 0) transform.FindChild("Count").GetComponent<tk2dTextMesh>().color = Color.Lerp(origCountColor, new Color(origCountColor.r, origCountColor.g, origCountColor.b, 0.0f), aux);
+				transform.localScale = Vector3.Lerp(origScale*GrowScale, squashScale, fade);
+				popupText.GetComponent<tk2dTextMesh>().color = Color.Lerp(origTextColor, new Color(origTextColor.r, origTextColor.g, origTextColor.b, 0.0f), fade);
+				if (comboCount != 0) transform.FindChild("Count").GetComponent<tk2dTextMesh>().color = Color.Lerp(origCountColor, new Color(origCountColor.r, origCountColor.g, origCountColor.b, 0.0f), fade);
 			}
 			
 			if (comboTime == 0) {

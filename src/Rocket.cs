@@ -129,10 +129,10 @@ public class Rocket : MonoBehaviour {
 		if(collision.collider.name == "Ground001") {
 			DecreaseHealth(100.0f);
 		} else if (collision.collider.CompareTag("Missile")) {
-			GameObject a = GameObject.FindGameObjectWithTag("Pool").GetComponent<Pool>().Fetch("Explosion");
-			ParticleSystem ps = a.GetComponent<ParticleSystem>();
-			a.transform.parent = null; // Unparent in order not to be deleted together with the parent
-			a.transform.position = collision.contacts[0].point;
+			GameObject explosion = GameObject.FindGameObjectWithTag("Pool").GetComponent<Pool>().Fetch("Explosion");
+			ParticleSystem ps = explosion.GetComponent<ParticleSystem>();
+			explosion.transform.parent = null; // Unparent in order not to be deleted together with the parent
+			explosion.transform.position = collision.contacts[0].point;
 			ps.Play();
 		}
 		if(!isDead)
@@ -281,8 +281,8 @@ public class Rocket : MonoBehaviour {
 	private List<GameObject> PropagatePart(GameObject prefab, int upgrade, params System.Type[] components) {
 		Transform ref_t = Resources.Load<GameObject>("Models/Rocket").transform;
 		Transform base_t = ref_t.FindChild("" + string.Format("{0:000}", controller.upgradeHull));
-		string n = prefab.name.Substring(0, prefab.name.Length-4) + "_Group__" + controller.upgradeHull + "_";
-		Transform base_group = Utils.FindTransform(base_t, n);
+		string groupName = prefab.name.Substring(0, prefab.name.Length-4) + "_Group__" + controller.upgradeHull + "_";
+		Transform base_group = Utils.FindTransform(base_t, groupName);
 		List<GameObject> r = new List<GameObject>();
 		for(int i = 0; i < base_group.childCount; i++) {
 			Transform child_t = base_group.GetChild(i);

@@ -66,14 +66,14 @@ public class RocketControllerGamePlay : RocketController
 			const int NONE = 2989;
 			int boostersFinger = NONE;
 			int gunsFinger = NONE;
-			Rect gunsRect = new Rect(0, 0, Screen.width/2f, (float)Screen.height);
-			Rect boostersRect = new Rect(Screen.width/2f, 0, Screen.width, (float)Screen.height);
+			Rect boostersRect = new Rect(0, 0, Screen.width/2f, (float)Screen.height);
+			Rect gunsRect = new Rect(Screen.width/2f, 0, Screen.width, (float)Screen.height);
 			for(int i=0; i<Input.touchCount; i++)
 			{
-				if ( gunsRect.Contains(Input.touches[i].position) )
+				if ( boostersRect.Contains(Input.touches[i].position) )
 					boostersFinger = i;
 				
-				if ( boostersRect.Contains(Input.touches[i].position) )
+				if ( gunsRect.Contains(Input.touches[i].position) )
 					gunsFinger = i;				
 			}
 			

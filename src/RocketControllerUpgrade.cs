@@ -53,8 +53,8 @@ public class RocketControllerUpgrade : RocketController
 
     public void PositionMesh()
     {
-        Vector3 cameraPt = rocket.transform.parent.transform.position;
-		rocket.transform.position = cameraPt + Vector3.up*(rocket.GetHullHeight()*0.5f + rocket.GetEngineHeight());
+        Vector3 basePosition = rocket.transform.parent.transform.position;
+		rocket.transform.position = basePosition + Vector3.up*(rocket.GetHullHeight()*0.5f + rocket.GetEngineHeight());
     }
 	
 	void Update()

@@ -33,31 +33,31 @@ public class RocketPartBase : MonoBehaviour
 								
 		if (health == 0f && transform.parent != null)
 		{			
-			GameObject go = pool.Fetch("SmokeDetach");
-			if (!rocket.isDead && go != null)
+			GameObject smokeDetach = pool.Fetch("SmokeDetach");
+			if (!rocket.isDead && smokeDetach != null)
 			{
-				go.transform.parent = transform.parent;
-				go.transform.localPosition = transform.localPosition;
-                go.GetComponent<ParticleSystem>().Play();
+				smokeDetach.transform.parent = transform.parent;
+				smokeDetach.transform.localPosition = transform.localPosition;
+                smokeDetach.GetComponent<ParticleSystem>().Play();
 			}
 
 			transform.parent = null;	
 
-            GameObject go1 = pool.Fetch("SmokeAndFire");
-            if (go1 != null)
+            GameObject smokeAndFire = pool.Fetch("SmokeAndFire");
+            if (smokeAndFire != null)
             {
-                go1.transform.position = transform.position;
-                go1.transform.parent = transform;
-                go1.GetComponent<ParticleSystem>().Play();
+                smokeAndFire.transform.position = transform.position;
+                smokeAndFire.transform.parent = transform;
+                smokeAndFire.GetComponent<ParticleSystem>().Play();
             }
 
-            GameObject go2 = pool.Fetch("ShardsBurst");
-            if (go2 != null)
+            GameObject shardsBurst = pool.Fetch("ShardsBurst");
+            if (shardsBurst != null)
             {
-                go2.transform.position = transform.position;
-                go2.transform.parent = transform;
-                go2.GetComponent<ParticleSystem>().GetComponent<Renderer>().material.color = Color.gray;
-                go2.GetComponent<ParticleSystem>().Play();
+                shardsBurst.transform.position = transform.position;
+                shardsBurst.transform.parent = transform;
+                shardsBurst.GetComponent<ParticleSystem>().GetComponent<Renderer>().material.color = Color.gray;
+                shardsBurst.GetComponent<ParticleSystem>().Play();
             }
 
             Vector3 adjust = new Vector3(Random.Range(-5f, 5f), Random.Range(-5f, 5f), Random.Range(-5f, 5f));

@@ -4,7 +4,7 @@ public class RocketPartBooster : RocketPartBase
 {	
 	GameObject flame;
     Color origColor, shutdownColor;
-	bool enabled = false;
+	bool boosting = false;
 	float shutdownDelay = 0;
 
 	public float strength = 10;
@@ -67,7 +67,7 @@ public class RocketPartBooster : RocketPartBase
 	
 	public bool isEnabled()
 	{
-		return enabled;	
+		return boosting;	
 	}
 	
 	public bool HasGeneratorTanksGotFuel()
@@ -94,7 +94,7 @@ public class RocketPartBooster : RocketPartBase
 		if (!HasGeneratorTanksGotFuel())
 			return;
 		
-		enabled = true;
+		boosting = true;
 		shutdownDelay = 0;
 		flame.SetActive(true);		
 		flame.GetComponent<Renderer>().material.color = origColor;
@@ -104,7 +104,7 @@ public class RocketPartBooster : RocketPartBase
 	
 	public void Disable()
 	{
-		enabled = false;
+		boosting = false;
 		shutdownDelay = global.AudioMgr.GetSoundLength("BoosterShutdown");
 		
 		global.AudioMgr.StopSound("Booster");
@@ -115,7 +115,7 @@ public class RocketPartBooster : RocketPartBase
 	{
 		base.Damage (damage);
 		
-		if (health == 0f && enabled)		
+		if (health == 0f && boosting)		
 			Disable();
 	}
 }

@@ -8,7 +8,7 @@ public class RocketPartEngine : RocketPartBase
 	ParticleSystem[] fumes;				// engine fume
 	Light light;						// engine light
 	float origIntensity;
-	float[] origEmmisionRate;
+	float[] origEmissionRate;
 
 	float maxUiValue;
 	HudCanvas hud;
@@ -19,7 +19,7 @@ public class RocketPartEngine : RocketPartBase
 		throttle = 100;
 		
 		fumes = transform.FindChild("Fumes").GetComponentsInChildren<ParticleSystem>();
-		origEmmisionRate = new float[fumes.Length];
+		origEmissionRate = new float[fumes.Length];
 		float key = (float) (rocket.controller.upgradeEngine/7.0f);
 		for (int i=0; i<fumes.Length; i++)
 		{
@@ -30,7 +30,7 @@ public class RocketPartEngine : RocketPartBase
 			fumes[i].startSize = Mathf.Lerp(origSize * 0.4f, origSize, key);
 			
 			fumes[i].GetComponent<Renderer>().material.renderQueue += 1000;
-			origEmmisionRate[i] = fumes[i].emissionRate;
+			origEmissionRate[i] = fumes[i].emissionRate;
 		}
 		
 		light = transform.GetComponentInChildren<Light>();
@@ -69,7 +69,7 @@ public class RocketPartEngine : RocketPartBase
 		float entry = Mathf.Max(0.5f, GetThrottle()/100.0f);
 		
 		for (int i=0; i<fumes.Length; i++)
-			fumes[i].emissionRate = origEmmisionRate[i] * entry;
+			fumes[i].emissionRate = origEmissionRate[i] * entry;
 		
 		// flare up/down
 		light.intensity = origIntensity * entry * Random.Range(1.0f, 0.75f);
@@ -95,10 +95,10 @@ public class RocketPartEngine : RocketPartBase
 		else
 		{
 			// see if we have fuel, if not, stop
-			Transform t2 = gRocket.transform.Find("Meshes");
-			for (int i = 0; i < t2.childCount; i++)
+			Transform meshes = gRocket.transform.Find("Meshes");
+			for (int i = 0; i < meshes.childCount; i++)
 			{
-				GameObject go = t2.GetChild(i).gameObject;
+				GameObject go = meshes.GetChild(i).gameObject;
 				
 				if (go.name == "FuelTank")
 				{

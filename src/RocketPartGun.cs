@@ -139,12 +139,12 @@ public class RocketPartGun : RocketPartBase
 		RaycastHit hit;
 		Vector3 spawnPointPosition = tSpawnPoint.position;
 		Vector3 spawnPointUp = tSpawnPoint.up;
-		int layer = 1 << LayerMask.NameToLayer ("Targetable");
+		int layerMask = 1 << LayerMask.NameToLayer ("Targetable");
 
 		// The aim cross is set only while rocket.targetAimed is false, so only the first
 		// Targetable hit along the barrel is marked until the flag is cleared.
 		if (!rocket.isDead && !rocket.targetAimed && 
-		    Physics.Raycast (spawnPointPosition, spawnPointUp, out hit, Mathf.Infinity, layer)) {
+		    Physics.Raycast (spawnPointPosition, spawnPointUp, out hit, Mathf.Infinity, layerMask)) {
 			rocket.targetAimed = true;
 			tAimCross.gameObject.SetActive (true);
 			tAimCross.gameObject.GetComponent<AimCrossController> ().Set (hit.point);

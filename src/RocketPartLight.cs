@@ -78,21 +78,21 @@ public class RocketPartLight : RocketPartBase
 	public bool Burn (float dt)
 	{
 
-		Transform meshs = gRocket.transform.Find ("Meshes");
+		Transform meshes = gRocket.transform.Find ("Meshes");
 
-		for (int i = 0; i < meshs.childCount; ++i) {
+		for (int i = 0; i < meshes.childCount; ++i) {
 
-			GameObject go = meshs.GetChild (i).gameObject;
+			GameObject go = meshes.GetChild (i).gameObject;
 
 			if (go.name == "Generator") {
 
-				RocketPartCanister fuelTank = go.transform.GetComponent<RocketPartCanister> ();
+				RocketPartCanister generator = go.transform.GetComponent<RocketPartCanister> ();
 
-				if (fuelTank.IsEmpty ()) {
+				if (generator.IsEmpty ()) {
 					continue;
 				}
 				
-				fuelTank.Burn (burnValue * dt);
+				generator.Burn (burnValue * dt);
 
 				return true;
 			}

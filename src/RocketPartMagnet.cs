@@ -24,7 +24,7 @@ public class RocketPartMagnet : RocketPartBase
 
 	public Entry[] entries;
 
-	bool enabled;
+	bool pulling;
 	SphereCollider sphereCollider;
 	Dictionary<string, float> multipliers;
 
@@ -33,7 +33,7 @@ public class RocketPartMagnet : RocketPartBase
 
 		base.Awake ();
 
-		enabled = true;
+		pulling = true;
 		sphereCollider = GetComponent<SphereCollider> ();
 
 		multipliers = new Dictionary<string, float> ();
@@ -47,7 +47,7 @@ public class RocketPartMagnet : RocketPartBase
 	void OnTriggerStay (Collider other)
 	{
 
-		if (!enabled) {
+		if (!pulling) {
 			return;
 		}
 
@@ -71,11 +71,11 @@ public class RocketPartMagnet : RocketPartBase
 
 	public void Enable ()
 	{
-		enabled = true;
+		pulling = true;
 	}
 
 	public void Disable ()
 	{
-		enabled = false;
+		pulling = false;
 	}
 }

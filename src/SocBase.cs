@@ -79,13 +79,13 @@ void LoadPlayerScores() {
 	userScore = new Dictionary<string, ILeaderboard>();
 	scoresLoaded = 0;
 	foreach(string lbId in leaderboardIds) {
-		ILeaderboard Leaderboard = Social.CreateLeaderboard();
-		Leaderboard.id = lbId;
-		Leaderboard.SetUserFilter(new string[] {Social.localUser.id });
-		Leaderboard.LoadScores((bool success) => {
+		ILeaderboard leaderboard = Social.CreateLeaderboard();
+		leaderboard.id = lbId;
+		leaderboard.SetUserFilter(new string[] {Social.localUser.id });
+		leaderboard.LoadScores((bool success) => {
 			scoresLoaded++;
 			if(success) {
-				userScore.Add(Leaderboard.id, Leaderboard);
+				userScore.Add(leaderboard.id, leaderboard);
 			}
 		});
 	}

@@ -1,5 +1,5 @@
 /*
- * Counts elapsed run time while enabled and shows it on the child Text mesh. StartTiming resumes
+ * Counts elapsed run time while timing is on and shows it on the child Text mesh. StartTiming resumes
  * the count without resetting the total.
  */
 using UnityEngine;
@@ -8,7 +8,7 @@ public class Timer : MonoBehaviour
 {
 
 	float time;
-	bool enabled;
+	bool timing;
 	tk2dTextMesh text;
 	
 	void Start ()
@@ -19,19 +19,19 @@ public class Timer : MonoBehaviour
 	
 	void Update ()
 	{
-		if (enabled) {
+		if (timing) {
 			time += Time.deltaTime;
 			text.text = Utils.TimeToString (time);
 		}
 	}
 
 	public void StartTiming() {
-		enabled = true;
+		timing = true;
 		text.gameObject.SetActive (true);
 	}
 
 	public void StopTiming() {
-		enabled = false;
+		timing = false;
 		text.gameObject.SetActive (false);
 	}
 

@@ -11,14 +11,14 @@ public class Utils : MonoBehaviour
         InitTrigonometricFunctions();
     }
 
-    public float Sin(float pi)
+    public float Sin(float phase)
     {
-        return sin.Evaluate(pi);
+        return sin.Evaluate(phase);
     }
 
-    public float Cos(float pi)
+    public float Cos(float phase)
     {
-        return cos.Evaluate(pi);
+        return cos.Evaluate(phase);
     }
 
     void InitTrigonometricFunctions()
