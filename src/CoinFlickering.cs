@@ -12,7 +12,7 @@ public class CoinFlickering : MonoBehaviour {
 		GetComponent<CoinFlickering>().enabled = false;
 	}
 
-	private void OnPoolItemInitalized(Pool pool) {
+	private void OnPoolItemInitialized(Pool pool) {
 		poolItem = GetComponent<PoolItem>();
 		meshFilter = GetComponentInChildren<MeshFilter>().gameObject;
 	}	

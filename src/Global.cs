@@ -63,7 +63,7 @@ public class Global : MonoBehaviour
 		Analytics.StartSession();
 
 		AudioMgr.PlayMusic("Moon");
-		InAppBilling.Initalize();
+		InAppBilling.Initialize();
 
 		InitSocial();
 	}

@@ -46,7 +46,7 @@ public class InAppBilling : MonoBehaviour
         OpenIABEventManager.restoreFailedEvent -= OnRestoreFailedEvent;
     }
 
-    public void Initalize()
+    public void Initialize()
     {
         global = GameObject.Find("Global").GetComponent<Global>();
 

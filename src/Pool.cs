@@ -81,7 +81,7 @@ public class Pool : MonoBehaviour
 			instance.transform.parent = transform;
 
 			// Lets components on the instance run setup; objects with no receiver are fine.
-			instance.SendMessage("OnPoolItemInitalized", this, SendMessageOptions.DontRequireReceiver);
+			instance.SendMessage("OnPoolItemInitialized", this, SendMessageOptions.DontRequireReceiver);
 
 			instance.SetActive(false);
 

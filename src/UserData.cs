@@ -471,7 +471,7 @@ public class UserData : MonoBehaviour
         }
     }
 
-    public int RocketUpradeInfo
+    public int RocketUpgradeInfo
     {
         set { rocketUpgradeInfo = value; }
         get { return rocketUpgradeInfo; }
