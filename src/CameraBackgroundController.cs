@@ -7,7 +7,7 @@ public class CameraBackgroundController : MonoBehaviour
 
 
 	void Awake() {
-		mainCamera = Camera.main.GetComponent<CameraController>() as CameraController;
+		mainCamera = Camera.main.GetComponent<CameraController>();
 	}
 	
 	// Update is called once per frame

@@ -50,7 +50,7 @@ public class CameraMoonLanding : MonoBehaviour
 				break;
 			case State.MissionSuccess:
 				if(animTime == 0) {
-					PopUp popUp = Camera.main.transform.FindChild("InfoPopUp").GetComponent<PopUp>() as PopUp;
+					PopUp popUp = Camera.main.transform.FindChild("InfoPopUp").GetComponent<PopUp>();
 					popUp.QueuedPopUp("Mission\nSuccess!");
 				}
 				animTime += Time.deltaTime;

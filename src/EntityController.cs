@@ -38,7 +38,7 @@ public class EntityController : MonoBehaviour {
 
 		if (destructible) {
 			float sizeY = transform.FindChild("Mesh").GetComponent<Renderer>().bounds.size.y;
-			healthBar = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/HealthBar"));
+			healthBar = Instantiate(Resources.Load<GameObject>("Prefabs/HealthBar"));
 			healthBar.transform.position = transform.position;
 			healthBar.transform.localScale *= 10f;
 			healthBar.transform.parent = transform;
@@ -57,8 +57,7 @@ public class EntityController : MonoBehaviour {
 			Transform meshChunks = transform.FindChild("MeshChunks");
 			if (meshChunks != null) {
 				meshChunks.gameObject.SetActive(true);
-				int chunksCount = meshChunks.GetComponentsInChildren<Transform>().Length;
-				this.chunksCount = chunksCount;
+				chunksCount = meshChunks.GetComponentsInChildren<Transform>().Length;
 				PrepareInParts(meshChunks);
 				meshChunks.gameObject.SetActive(false);
 			}
@@ -330,8 +329,7 @@ public class EntityController : MonoBehaviour {
 	}
 
 	public bool isFalling() {
-		bool b = true;
-		return GetComponent<Rigidbody>() != null && GetComponent<Rigidbody>().useGravity == b;
+		return GetComponent<Rigidbody>() != null && GetComponent<Rigidbody>().useGravity;
 	}
 
 	public void OnEntityCreated(BuildScene.Entity entity) {

@@ -47,8 +47,7 @@ public class EntityFollowAiTarget : MonoBehaviour {
         switch (state) {
             case State.FlyingTowardsTarget: {
                     Vector3 toAiPoint = aiTarget.GetAiPoint(aiPointIdx) - transform.position;
-                    float mag = toAiPoint.magnitude;
-                    if (mag <= distanceTooClose) {
+                    if (toAiPoint.magnitude <= distanceTooClose) {
                         state = State.FlyingAwayTarget;
                         stateTime = flyingAwayTime;
                         Vector3 cross = Vector3.Cross(transform.position - player.position, -transform.right);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 public class Game : GameBase
 {
@@ -137,8 +136,6 @@ public class Game : GameBase
         private Global global;
         private Rocket rocket;
 
-        static private Dictionary<string, int> us;
-
         public PopUpListener (Global global, Rocket rocket)
         {
             this.global = global;
@@ -203,9 +200,8 @@ public class Game : GameBase
 			boltTime = Mathf.Max(0, boltTime - Time.deltaTime);
 			float factor = boltTime / EntityThunderCloud.BoltTime;
 			directionalLight.intensity = Mathf.Lerp(origIntensity, origIntensity * 2, factor);
-			Color ambientColor = origAmbientColor;
-			background.GetComponent<Renderer>().sharedMaterial.color = Color.Lerp(ambientColor, thunderColor, factor);
-			RenderSettings.ambientLight = Color.Lerp(ambientColor, thunderColor, factor);
+			background.GetComponent<Renderer>().sharedMaterial.color = Color.Lerp(origAmbientColor, thunderColor, factor);
+			RenderSettings.ambientLight = Color.Lerp(origAmbientColor, thunderColor, factor);
 		}
 		if (farAwayBoltTime.first != 0)
 		{

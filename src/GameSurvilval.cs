@@ -136,13 +136,12 @@ public class GameSurvilval : GameBase
 
 			directionalLight.intensity = Mathf.Lerp(origIntensity, origIntensity * 2, t);
 
-			Color ambientLight = origAmbientColor;
-			background.GetComponent<Renderer>().sharedMaterial.color = Color.Lerp(ambientLight, ambientLight * 1.5f, t);
+			background.GetComponent<Renderer>().sharedMaterial.color = Color.Lerp(origAmbientColor, origAmbientColor * 1.5f, t);
 		}
 		else
 		{
 			// Outside a flash, the background is reset to the base ambient colour every frame.
-			background.GetComponent<Renderer>().sharedMaterial.color = origAmbientColor * 1;
+			background.GetComponent<Renderer>().sharedMaterial.color = origAmbientColor;
 		}
 
 		if (!rocket.isDead)
@@ -166,9 +165,7 @@ public class GameSurvilval : GameBase
 	/// </summary>
 	public float GetAmbientLightFactor()
 	{
-		float offset = 0.85f;
-
-		float height = Mathf.Clamp01(mainCamera.transform.position.y / (BuildScene.WorldHeight * offset));
+		float height = Mathf.Clamp01(mainCamera.transform.position.y / (BuildScene.WorldHeight * 0.85f));
 		return ambientLightCurve.Evaluate(Mathf.Max(0.1f, 1 - height));
 	}
 	/// <summary>

@@ -50,7 +50,6 @@ public class Lightning : MonoBehaviour
 
         strip.Clear();
 
-        int idx = 0;
         float width = 0f;
         float step = 1f / (((points.Length - 1)) * lineCount);
         float tFactor = 0;
@@ -64,7 +63,6 @@ public class Lightning : MonoBehaviour
                 width = Mathf.Lerp(lineWidth.first, lineWidth.second, tFactor) * lineScale;
                 tFactor += step;
 
-                idx++;
                 Vector3 pos = start + dir * j;
                 if (j != 0)
                 {

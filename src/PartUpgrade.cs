@@ -94,7 +94,7 @@ public class PartUpgrade : MonoBehaviour
 		uiUpgrades = GameObject.Find("/HudCanvas/Main/Bottom").GetComponent<HudRocketUpgradeButtonsUpgr>();
 		gameObject.GetComponent<BoxCollider>().size = Vector3.one*2.0f;
 		
-		GameObject selectorGo = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/PartSelector"));
+		GameObject selectorGo = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/PartSelector"));
 		selectorGo.GetComponent<PartSelector>().Init(this.transform);
 		
 		blocked = Camera.main.GetComponent<CameraUpgradeRocket>().IsUiBlocked;

@@ -25,7 +25,7 @@ public class ParticleSystemFreeze : MonoBehaviour {
 	}
 	
 	public bool RandomValue{ set{
-				randomFromTo = value ? new TwoValues(0.0f, (float)Random.Range(100, 200)) : new TwoValues();
+				randomFromTo = value ? new TwoValues(0.0f, Random.Range(100, 200)) : new TwoValues();
 			}
 	}
 }

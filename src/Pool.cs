@@ -49,9 +49,7 @@ public class Pool : MonoBehaviour
 		{
 			for (int i = 0; i < entries.Length; i++)
 			{
-				GameObject prefab = entries[i].prefab;
-				int size = entries[i].size;
-				CreatePool(prefab, size);
+				CreatePool(entries[i].prefab, entries[i].size);
 			}
 		}
 	}

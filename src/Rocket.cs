@@ -251,7 +251,7 @@ public class Rocket : MonoBehaviour {
 
 	private List<GameObject> CreatePart(string name, int upgrade, params System.Type[] components) {
 		Transform ref_t = Resources.Load<GameObject>("Models/Rocket").transform;
-		Transform up_t = ref_t.FindChild("" + string.Format("{0:000}", upgrade));
+		Transform up_t = ref_t.FindChild(string.Format("{0:000}", upgrade));
 		Transform t = Utils.FindTransform(up_t, name + "__" + upgrade + "_");
 		if(t == null) {
 			return null; // part not found
@@ -280,7 +280,7 @@ public class Rocket : MonoBehaviour {
 
 	private List<GameObject> PropagatePart(GameObject prefab, int upgrade, params System.Type[] components) {
 		Transform ref_t = Resources.Load<GameObject>("Models/Rocket").transform;
-		Transform base_t = ref_t.FindChild("" + string.Format("{0:000}", controller.upgradeHull));
+		Transform base_t = ref_t.FindChild(string.Format("{0:000}", controller.upgradeHull));
 		string groupName = prefab.name.Substring(0, prefab.name.Length-4) + "_Group__" + controller.upgradeHull + "_";
 		Transform base_group = Utils.FindTransform(base_t, groupName);
 		List<GameObject> r = new List<GameObject>();
@@ -302,7 +302,7 @@ public class Rocket : MonoBehaviour {
 	}
 
 	private GameObject InstantiatePart(GameObject part, int upgrade, params System.Type[] components) {
-		GameObject a = Object.Instantiate(part) as GameObject;
+		GameObject a = Object.Instantiate(part);
 		a.name = part.name;
 		CutNamesEndings(a.transform); // rename correctly
 

@@ -66,8 +66,8 @@ public class RocketControllerGamePlay : RocketController
 			const int NONE = 2989;
 			int boostersFinger = NONE;
 			int gunsFinger = NONE;
-			Rect boostersRect = new Rect(0, 0, Screen.width/2f, (float)Screen.height);
-			Rect gunsRect = new Rect(Screen.width/2f, 0, Screen.width, (float)Screen.height);
+			Rect boostersRect = new Rect(0, 0, Screen.width/2f, Screen.height);
+			Rect gunsRect = new Rect(Screen.width/2f, 0, Screen.width, Screen.height);
 			for(int i=0; i<Input.touchCount; i++)
 			{
 				if ( boostersRect.Contains(Input.touches[i].position) )

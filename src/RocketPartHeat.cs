@@ -15,7 +15,7 @@ public class RocketPartHeat : RocketPartBase
 
 		Destroy (GetComponent<Collider> ());
 		gameObject.layer = LayerMask.NameToLayer ("TransparentFX");
-		GetComponent<Renderer> ().material = Resources.Load<Material> (string.Format ("Materials/Heat"));
+		GetComponent<Renderer> ().material = Resources.Load<Material> ("Materials/Heat");
 
 		origColor = GetComponent<Renderer> ().material.color;
 		GetComponent<Renderer> ().material.color = new Color (origColor.r, origColor.g, origColor.b, 0);

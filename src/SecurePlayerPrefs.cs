@@ -227,8 +227,7 @@ public static class SecurePlayerPrefs
 	public static bool HasKey(string key)
 	{
 		string newKey = GenerateMD5(key);
-		bool key_HasKey = PlayerPrefs.HasKey(newKey);
-		return key_HasKey;
+		return PlayerPrefs.HasKey(newKey);
 	}
 	
 	

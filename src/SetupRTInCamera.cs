@@ -11,8 +11,8 @@ public class SetupRTInCamera : MonoBehaviour {
 
 	void Start () {
 		// Integer halving truncates, so a width of 1081 becomes 540.
-		int width = (int)(halfScreen? Screen.width / 2 : Screen.width);
-		int height = (int)(halfScreen? Screen.height / 2 : Screen.height);
+		int width = halfScreen? Screen.width / 2 : Screen.width;
+		int height = halfScreen? Screen.height / 2 : Screen.height;
 		GetComponent<Camera> ().targetTexture = RenderTexture.GetTemporary (width, height, 
 		                                                                    depthBuffer? 24 : 0);
 		// Point filtering samples single texels without blending their neighbours.

@@ -19,9 +19,7 @@ public static string GetUniqueDeviceId() {
 }
 
 public static int GetPlatformId() {
-	int id = 1;
-
-	return id;
+	return 1;
 }
 
 // rotate point around pivot using quaternion

@@ -42,7 +42,6 @@ public class UpgradeLight : MonoBehaviour {
 	}
 
 	public void TurnOff() {
-		Animation anim = GetComponent<Animation>();
 		anim.wrapMode = WrapMode.Loop;
 		anim.Stop();
 
