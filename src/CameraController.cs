@@ -142,10 +142,10 @@ public class CameraController : MonoBehaviour {
 			zoom = Mathf.Lerp(zoom, Mathf.Min(-playerViewMax, Mathf.Max(-playerViewDistMax, -1.8f * player.GetComponent<Rigidbody>().velocity.magnitude)), 0.02f);
 		}
 		else {
-			zoom = Mathf.Lerp(zoom, -player.GetComponent<Rocket>().GetMaxViewingDistanceAt(7), 0.02f);
+			zoom = Mathf.Lerp(zoom, -player.GetComponent<Rocket>().GetMaxViewingDistanceAt(Rocket.UpgradesCount), 0.02f);
 		}
 		float yVal = player.GetComponent<Rigidbody>().velocity.y;
-		float yMax = Mathf.Lerp(5, 40, player.GetComponent<Rocket>().controller.upgradeWindow / 7);
+		float yMax = Mathf.Lerp(5, 40, player.GetComponent<Rocket>().controller.upgradeWindow / Rocket.UpgradesCount);
 		yVal = Mathf.Max(-yMax, Mathf.Min(yVal, yMax));
 		posOffsetY = Mathf.Lerp(posOffsetY, yVal, 0.02f);
 		Vector3 pos = new Vector3(player.transform.position.x, player.transform.position.y + posOffsetY, zoom);

@@ -43,7 +43,7 @@ public class PartSelector : MonoBehaviour
 			} else {
 				Global global = GameObject.Find("Global").GetComponent<Global>();
 				
-				bool upgradable = global.UserData.RocketUpgrade.PartLevel[PartUpgrade.CurrentSelection] < 7;
+				bool upgradable = global.UserData.RocketUpgrade.PartLevel[PartUpgrade.CurrentSelection] < Rocket.UpgradesCount;
 				percent.gameObject.SetActive(upgradable && value);
 				if (upgradable && value) {
 					Percent = (int)global.UserData.RocketUpgrade.PartPercent[PartUpgrade.CurrentSelection];

@@ -8,16 +8,16 @@ public abstract class RocketController : MonoBehaviour
     protected float inputVertical;
 
     public bool fetchFromUserData;
-    [Range(1, 7)] public int hull = 1;
-    [Range(1, 7)] public int window = 1;
-    [Range(1, 7)] public int engine = 1;
-    [Range(1, 7)] public int fuelTank = 1;
-    [Range(1, 7)] public int generator = 1;
-    [Range(1, 7)] public int wing = 1;
-    [Range(1, 7)] public int booster = 1;
-    [Range(1, 7)] public int ammo = 1;
-    [Range(1, 7)] public int gun = 1;
-    [Range(1, 7)] public int lightning = 1;
+    [Range(1, Rocket.UpgradesCount)] public int hull = 1;
+    [Range(1, Rocket.UpgradesCount)] public int window = 1;
+    [Range(1, Rocket.UpgradesCount)] public int engine = 1;
+    [Range(1, Rocket.UpgradesCount)] public int fuelTank = 1;
+    [Range(1, Rocket.UpgradesCount)] public int generator = 1;
+    [Range(1, Rocket.UpgradesCount)] public int wing = 1;
+    [Range(1, Rocket.UpgradesCount)] public int booster = 1;
+    [Range(1, Rocket.UpgradesCount)] public int ammo = 1;
+    [Range(1, Rocket.UpgradesCount)] public int gun = 1;
+    [Range(1, Rocket.UpgradesCount)] public int lightning = 1;
 
     public int upgradeHull     { get { return hull;     } }
     public int upgradeWindow   { get { return window;   } }

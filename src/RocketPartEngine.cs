@@ -20,7 +20,7 @@ public class RocketPartEngine : RocketPartBase
 		
 		fumes = transform.FindChild("Fumes").GetComponentsInChildren<ParticleSystem>();
 		origEmissionRate = new float[fumes.Length];
-		float key = rocket.controller.upgradeEngine/7.0f;
+		float key = rocket.controller.upgradeEngine/(float)Rocket.UpgradesCount;
 		for (int i=0; i<fumes.Length; i++)
 		{
 			float origSpeed = fumes[i].startSpeed;

@@ -96,7 +96,7 @@ public class UserData : MonoBehaviour
 
         public bool UpgradePart(string part)
         {
-            if (partLevel[part] < 7)
+            if (partLevel[part] < Rocket.UpgradesCount)
             {
                 partLevel[part]++;
 
@@ -120,7 +120,7 @@ public class UserData : MonoBehaviour
 
         public bool UpgradeBinding(string part)
         {
-            if (bindingLevel[part] < 7)
+            if (bindingLevel[part] < Rocket.UpgradesCount)
             {
                 bindingLevel[part]++;
                 return true;
@@ -131,7 +131,7 @@ public class UserData : MonoBehaviour
 
         public bool UpgradeOther(string part)
         {
-            if (otherLevel[part] < 7)
+            if (otherLevel[part] < Rocket.UpgradesCount)
             {
                 otherLevel[part]++;
                 return true;
@@ -175,7 +175,7 @@ public class UserData : MonoBehaviour
             get
             {
                 foreach (int level in partLevel.Values)
-                    if (level != 7)
+                    if (level != Rocket.UpgradesCount)
                         return false;
 
                 return true;
