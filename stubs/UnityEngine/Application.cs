@@ -2,6 +2,7 @@
 using System.Buffers.Binary;
 using System.IO;
 using System.IO.Compression;
+using System.IO.Hashing;
 
 namespace UnityEngine
 {
@@ -88,17 +89,10 @@ namespace UnityEngine
 			byte[] body = new byte[4 + data.Length], word = new byte[4];
 			System.Text.Encoding.ASCII.GetBytes(type, 0, 4, body, 0);
 			data.CopyTo(body, 4);
-			uint crc = 0xFFFFFFFF;
-			foreach (byte b in body)
-			{
-				crc ^= b;
-				for (int k = 0; k < 8; k++)
-					crc = (crc >> 1) ^ (0xEDB88320 & (uint)-(int)(crc & 1));
-			}
 			BinaryPrimitives.WriteInt32BigEndian(word, data.Length);
 			f.Write(word);
 			f.Write(body);
-			BinaryPrimitives.WriteUInt32BigEndian(word, ~crc);
+			BinaryPrimitives.WriteUInt32BigEndian(word, Crc32.HashToUInt32(body));
 			f.Write(word);
 		}
 
